@@ -1,0 +1,60 @@
+using UnityEngine;
+
+
+namespace UIExt
+{
+    /**
+     * UITweenProgress 进度条改变
+     */
+    public class UITweenProgress : UITweenBase
+    {
+        public UIProgressBar _progressBar;
+        public float from = 0f;
+        public float to = 1f;
+        public int times = 0;
+        public float minProgress = 0f;
+
+        public override void Start()
+        {
+            base.Start();
+            if (this._progressBar == null)
+            {
+                this._progressBar = GetComponent<UIProgressBar>();
+            }
+            this._progressBar.value = from;
+            // times adds whole extra laps, and the bar wraps at each integer. This also runs on
+            // every re-enable, so `to` keeps growing.
+            to += times;
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (this._isRunning)
+            {
+                this._progressBar.value = from;
+                to += times;
+            }
+        }
+
+        public override void Step(float t)
+        {
+            float tmpT = from + (to - from)*t;
+            int k = (int) tmpT;
+
+            // Only the fractional part is kept, so exact integers such as 1.0 stay at 1 and do not
+            // wrap to 0. For example, 2.3 shows as 0.3.
+            if (tmpT > k)
+            {
+                tmpT -= k;
+            }
+
+            // minProgress is a floor on the shown fill after wrapping.
+            if (tmpT < minProgress)
+            {
+                tmpT = minProgress;
+            }
+            this._progressBar.value = tmpT;
+        }
+    }
+}
