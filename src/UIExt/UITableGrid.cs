@@ -169,7 +169,7 @@ namespace UIExt
             else
             {
                 // Top-to-bottom negates the offset so lines run downward.
-                if (verticalFillOrder == UITableview.VerticalFillOrder.TopToBottom)
+                if (verticalFillOrder == TableViewVerticalFillOrder.TableViewFillTopDown)
                 {
                     //vertical
                     if (mod == 0)
