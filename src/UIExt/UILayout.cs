@@ -54,10 +54,9 @@ public class UILayoutByRowColLimit : UILayoutChildren
                 case LayoutOption.TopDown:
                     {
                         var localX = 0f;
-                        // The group count is half the child count rounded up, not the count
-                        // divided by the limit; with 7 children and a limit of 3 that makes 4
-                        // groups, and the last one is empty.
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        // The group count is the child count divided by the limit, rounded up;
+                        // with 7 children and a limit of 3 that makes 3 groups, the last holding one.
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         for (var i = 0; i < groupCount; i++)
                         {
                             newList.Clear();
@@ -81,7 +80,7 @@ public class UILayoutByRowColLimit : UILayoutChildren
                 case LayoutOption.DownTop:
                     {
                         var localX = 0f;
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         for (var i = 0; i < groupCount; i++)
                         {
                             newList.Clear();
@@ -102,7 +101,7 @@ public class UILayoutByRowColLimit : UILayoutChildren
                 case LayoutOption.LeftRight:
                     {
                         var localY = 0f;
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         for (var i = 0; i < groupCount; i++)
                         {
                             newList.Clear();
@@ -125,7 +124,7 @@ public class UILayoutByRowColLimit : UILayoutChildren
                 case LayoutOption.RightLeft:
                     {
                         var localY = 0f;
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         for (var i = 0; i < groupCount; i++)
                         {
                             newList.Clear();
@@ -146,7 +145,7 @@ public class UILayoutByRowColLimit : UILayoutChildren
                 case LayoutOption.HorizontalCenter:
                     {
                         var localY = 0f;
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         // Centres the groups vertically the same way LayoutVerticalCenter centres
                         // single items.
                         var singleNumCount = groupCount % 2;
@@ -165,10 +164,6 @@ public class UILayoutByRowColLimit : UILayoutChildren
                         {
                             newList.Clear();
 
-                            // Subtracts verticalSpace times i from a running value, so the step
-                            // grows with each group: with spacing 100 and a start of 100, the rows
-                            // fall at 100, 0 and -200.
-                            localY -= verticalSpace * i;
                             for (var j = 0; j < rowOrColLimitNum; j++)
                             {
                                 var idx = i * rowOrColLimitNum + j;
@@ -178,14 +173,16 @@ public class UILayoutByRowColLimit : UILayoutChildren
                                 }
                                 newList.Add(list[idx]);
                             }
-                            LayoutHorizontalCenter(newList, localY);
+                            // Rows step down by verticalSpace: with spacing 100 and a start of 100,
+                            // they fall at 100, 0 and -100.
+                            LayoutHorizontalCenter(newList, localY - verticalSpace * i);
                         }
                     }
                     break;
                 case LayoutOption.VerticalCenter:
                     {
                         var localX = 0f;
-                        var groupCount = (int)Mathf.Ceil(childCount / 2f);
+                        var groupCount = (int)Mathf.Ceil(childCount / (float)rowOrColLimitNum);
                         var singleNumCount = groupCount % 2;
                         var centerIndex = groupCount / 2;
                         if (singleNumCount == 0)
@@ -200,10 +197,6 @@ public class UILayoutByRowColLimit : UILayoutChildren
                         }
                         for (var i = 0; i < groupCount; i++)
                         {
-                            // Adds horizontalSpace times i to a running value, so the steps grow
-                            // with each group, matching the rows above.
-                            localX += horizontalSpace * i;
-
                             newList.Clear();
                             for (var j = 0; j < rowOrColLimitNum; j++)
                             {
@@ -214,7 +207,7 @@ public class UILayoutByRowColLimit : UILayoutChildren
                                 }
                                 newList.Add(list[idx]);
                             }
-                            LayoutVerticalCenter(newList, localX);
+                            LayoutVerticalCenter(newList, localX + horizontalSpace * i);
                         }
                     }
                     break;
