@@ -222,10 +222,12 @@ public class UILabel : UIWidget
         set { mOverflow = value; ProcessText(); }
     }
 
+    /// <summary>A freely resizing label keeps a width or height set on it until its text, font
+    /// or overflow next changes.</summary>
     protected override void OnResize()
     {
         base.OnResize();
-        ProcessText();
+        if (mOverflow != Overflow.ResizeFreely) ProcessText();
     }
 
     /// <summary>
