@@ -11,9 +11,13 @@ public class UIRoot : MonoBehaviour
         ConstrainedOnMobiles
     }
 
-    public Scaling scalingStyle = Scaling.Flexible;
-    public int manualWidth = 1280;
-    public int manualHeight = 720;
+    [SerializeField] private Scaling mScalingStyle = Scaling.Flexible;
+    [SerializeField] private int mManualWidth = 1280;
+    [SerializeField] private int mManualHeight = 720;
+
+    public Scaling scalingStyle { get { return mScalingStyle; } set { mScalingStyle = value; UpdateScale(); } }
+    public int manualWidth { get { return mManualWidth; } set { mManualWidth = value; UpdateScale(); } }
+    public int manualHeight { get { return mManualHeight; } set { mManualHeight = value; UpdateScale(); } }
 
     /// <summary>
     /// UI units across the screen's height: the manual height when constrained (this stand-in

@@ -240,6 +240,13 @@ namespace UnityEngine
             PlayerLoop.s_Roots.Remove(this);
         }
 
+        internal void Discard()
+        {
+            foreach (Transform child in m_Transform) child.gameObject.Discard();
+            foreach (Component c in m_Components) c.m_Destroyed = true;
+            m_Destroyed = true;
+        }
+
         private void DestroyTree()
         {
             foreach (Transform child in m_Transform) child.gameObject.DestroyTree();

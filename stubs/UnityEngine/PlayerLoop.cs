@@ -58,10 +58,13 @@ namespace UnityEngine
         public static void Pause(bool paused) { Send("OnApplicationPause", paused, false); }
         public static void SetVisible(bool visible) { Send(visible ? "OnBecameVisible" : "OnBecameInvisible", null, false); }
 
-        /// <summary>Destroys every object and puts the clock, device state and input back.</summary>
+        /// <summary>
+        /// Drops the scene (its objects count as destroyed; no script is called) and puts the
+        /// clock, device state and input back.
+        /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_Roots.ToArray()) go.DestroyNow();
+            foreach (GameObject go in s_Roots.ToArray()) go.Discard();
             s_Roots.Clear();
             s_PendingDestroy.Clear();
             s_Coroutines.Clear();
