@@ -45,4 +45,60 @@ public class NGUIHelperTests : EngineTest
         Near(new Vector3(-1920f / 1080f, -1f, 0f), AdapterInfo._bottomLeft);
         Near(new Vector3(1920f / 1080f, 1f, 0f), AdapterInfo._topRight);
     }
+
+    internal static Camera MainCamera(Vector3 position)
+    {
+        GameObject go = new GameObject("Main Camera");
+        go.tag = "MainCamera";
+        go.transform.position = position;
+        return go.AddComponent<Camera>();
+    }
+
+    [Fact]
+    public void GetCenter_of_a_widget_is_its_world_centre_and_leaves_it_in_place()
+    {
+        GameObject go = Child(InitUI());
+        UIWidget w = go.AddComponent<UIWidget>();
+        w.pivot = UIWidget.Pivot.BottomLeft;
+        w.width = 100;
+        w.height = 50;
+        go.transform.localPosition = new Vector3(10, 20, 0);
+        Frames(1);
+
+        Near(new Vector3(70, 50, 0) * (2f / 1280), NGUIHelper.GetCenter(go.transform, new Vector3(10, 5, 0)), 0.0001f);
+        Near(new Vector3(10, 20, 0), go.transform.localPosition);
+    }
+
+    [Fact]
+    public void World_points_map_to_the_UI_through_the_main_and_UI_cameras()
+    {
+        InitUI();
+        MainCamera(new Vector3(1, 0, -10));
+        Camera other = new GameObject("Other").AddComponent<Camera>();
+        other.orthographicSize = 10;
+        Transform thing = new GameObject("thing").transform;
+        thing.position = new Vector3(2, 2.5f, 0);
+
+        Near(new Vector3(0.2f, 0.5f, 0), NGUIHelper.GetPositionUnityToNGUI(thing));
+        Near(new Vector3(0.2f, 0.5f, 0), NGUIHelper.GetPositionUnityToNGUI(thing.position));
+        Near(new Vector3(0.2f, 0.5f, 0), NGUIHelper.GetCenter(thing, Vector3.zero));
+        Near(new Vector3(0.2f, 0.25f, 0), NGUIHelper.GetPositionUnityToNGUI(thing.position, other, NGUIHelper.uiCamera));
+    }
+
+    [Fact]
+    public void Touch_position_prefers_the_first_touch_and_IsOverUI_follows_UICamera()
+    {
+        GameObject button = Child(InitUI());
+        Input.mousePosition = new Vector3(5, 6, 0);
+        Assert.Equal(new Vector2(5, 6), NGUIHelper.GetTouchPosition());
+        Input.AddTouch(new Vector2(7, 8), TouchPhase.Began);
+        Input.AddTouch(new Vector2(9, 9), TouchPhase.Began);
+        Assert.Equal(new Vector2(7, 8), NGUIHelper.GetTouchPosition());
+
+        Assert.False(NGUIHelper.IsOverUI());
+        UICamera.Press(button, new Vector2(7, 8));
+        Assert.True(NGUIHelper.IsOverUI());
+        UICamera.Release(null);
+        Assert.False(NGUIHelper.IsOverUI());
+    }
 }
