@@ -121,9 +121,9 @@ public class UIPageScrollview : MonoBehaviour
 			}
 			else if(_currPage < 0)
 			{
-				// Negative pages fold by absolute value, so with 5 pages, page -1 reports 1 and
+				// Negative pages fold from the end, so with 5 pages, page -1 reports 4 and
 				// page -5 reports 0. pageNum must not be zero here.
-				_actualPage = ((-_currPage)%(pageNum));
+				_actualPage = (_currPage%pageNum + pageNum)%pageNum;
 			}
 			else
 			{
