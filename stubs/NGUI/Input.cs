@@ -39,6 +39,7 @@ public class UICamera : MonoBehaviour
     {
         currentTouch = new MouseOrTouch();
         currentTouch.pos = screenPos;
+        s_List.RemoveAll(c => c == null);
         currentTouch.pressedCam = s_List.Count > 0 ? s_List[0].camera : null;
         currentTouch.pressed = currentTouch.current = currentTouch.last = go;
         hoveredObject = go;
