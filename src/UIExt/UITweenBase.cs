@@ -390,9 +390,8 @@ namespace UIExt
         }
         private float GetSineInOutTime(float t)
         {
-            // This uses cos(pi/2 * t), so t = 1 yields only 0.5. Output runs over 0..0.5, unlike
-            // SineIn and SineOut.
-            return -0.5f * (Mathf.Cos(1.5707964f * t) - 1f);
+            // -0.5 * (cos(pi * t) - 1): runs over 0..1 like SineIn and SineOut.
+            return -0.5f * (Mathf.Cos(3.1415927f * t) - 1f);
         }
         private float GetElasticInTime(float t)
         {

@@ -22,8 +22,7 @@ namespace UIExt
                 this._progressBar = GetComponent<UIProgressBar>();
             }
             this._progressBar.value = from;
-            // times adds whole extra laps, and the bar wraps at each integer. This also runs on
-            // every re-enable, so `to` keeps growing.
+            // times adds whole extra laps, and the bar wraps at each integer.
             to += times;
         }
 
@@ -33,7 +32,6 @@ namespace UIExt
             if (this._isRunning)
             {
                 this._progressBar.value = from;
-                to += times;
             }
         }
 
