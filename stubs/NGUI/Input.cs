@@ -122,8 +122,6 @@ public class UIButtonColor : MonoBehaviour
     protected UIWidget mWidget;
     private bool mInitDone;
 
-    public State state { get { return mState; } set { SetState(value, false); } }
-
     public Color defaultColor
     {
         get { Init(); return mDefaultColor; }

@@ -64,7 +64,7 @@ public class UIRoot : MonoBehaviour
 public static class NGUITools
 {
     /// <summary>
-    /// Makes "UI Root" (UIRoot and UIPanel) with a child "Camera": orthographic, size 1, carrying
+    /// Makes "UI Root" (UIRoot and UIPanel) with a child "Camera": orthographic size 1, carrying
     /// UICamera, so the root's two world units of height fill the view.
     /// </summary>
     public static UIPanel CreateUI(bool advanced3D)
@@ -75,7 +75,6 @@ public static class NGUITools
         GameObject camGo = AddChild(root);
         camGo.name = "Camera";
         Camera cam = camGo.AddComponent<Camera>();
-        cam.orthographic = true;
         cam.orthographicSize = 1f;
         camGo.AddComponent<UICamera>();
         return panel;

@@ -52,23 +52,19 @@ namespace UnityEngine
         private readonly byte[] m_Bytes;
         private AssetBundle m_AssetBundle;
 
+        /// <summary>Reads the whole file at once; what cannot be read leaves no bytes, as a failed download.</summary>
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 m_Bytes = Read(url);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = e.Message;
             }
         }
 
-        public string url { get; private set; }
-        public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public byte[] bytes { get { return m_Bytes; } }
 
         /// <summary>The downloaded zip as a bundle, or null when nothing was read or it is no bundle.</summary>
         public AssetBundle assetBundle
