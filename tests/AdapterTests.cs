@@ -43,7 +43,6 @@ public class AdapterTests : EngineTest
     public void Adapter_pins_to_the_screen_when_enabled_and_to_the_design_size_when_not(AdapterMode mode, float x, float y, float localX, float localY)
     {
         GameObject ui = InitUI();
-        Frames(1); // the root takes its constrained scale on its first Update
         GameObject go = Child(ui);
         go.transform.localPosition = new Vector3(64f, 128f, 64f);
         Adapter adapter = go.AddComponent<Adapter>();

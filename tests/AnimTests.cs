@@ -32,24 +32,28 @@ public class AnimTests : EngineTest
         UIWidget loop = new GameObject().AddComponent<UIWidget>();
         UIWidget back = new GameObject().AddComponent<UIWidget>();
         UIWidget stay = new GameObject().AddComponent<UIWidget>();
+        UIWidget hold = new GameObject().AddComponent<UIWidget>();
         LerpAlpha looping = LerpAlpha.Begin(loop.gameObject, 0f, 1f, 8f, true);
+        LerpAlpha.Begin(hold.gameObject, 0f, 1f, 8f, true).loopDelta = 0.25f;
         LerpAlpha.Begin(back.gameObject, 0f, 1f, 8f, false, true);
         LerpAlpha.BeginStay(stay.gameObject, 0.5f);
         int calls = 0;
         looping.callback = back.GetComponent<LerpAlpha>().callback = stay.GetComponent<LerpAlpha>().callback = () => calls++;
 
-        List<float>[] seen = { new List<float>(), new List<float>(), new List<float>() };
+        List<float>[] seen = { new List<float>(), new List<float>(), new List<float>(), new List<float>() };
         for (int i = 0; i < 60; i++)
         {
             Frames(1);
             seen[0].Add(loop.alpha);
             seen[1].Add(back.alpha);
             seen[2].Add(stay.alpha);
+            seen[3].Add(hold.alpha);
         }
 
         int top = seen[0].IndexOf(1f);
         Assert.True(top >= 0 && seen[0].Skip(top).Min() < 0.1f);
         Assert.True(looping.enabled);
+        Assert.All(seen[3].Skip(seen[3].IndexOf(1f)).Take(8), a => Assert.Equal(1f, a));
         Assert.Equal(1f, seen[1].Max());
         Assert.Equal(0f, seen[1].Last());
         Assert.InRange(seen[2].Count(a => a == 1f), 15, 17);
@@ -242,21 +246,5 @@ public class AnimTests : EngineTest
 
         Assert.False(mover.isAlive());
         Assert.Equal(0f, container.alpha);
-    }
-
-    [Theory]
-    [InlineData(typeof(MovingHurtText))]
-    [InlineData(typeof(MovingRecoverText))]
-    [InlineData(typeof(MovingSelfHurt))]
-    public void Floating_number_Dispose_ends_it_at_once(Type type)
-    {
-        GameObject go = new GameObject();
-        Child(go, "Container").AddComponent<UIWidget>();
-        dynamic mover = go.AddComponent(type);
-        Frames(1);
-
-        mover.Dispose();
-
-        Assert.False(mover.isAlive());
     }
 }

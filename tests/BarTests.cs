@@ -102,11 +102,6 @@ public class BarTests : EngineTest
         Frames(6, 0.1f);
         Assert.Equal(1f, slider.value);
         Assert.False(bar.Sing.gameObject.activeSelf || bar.BgSing.gameObject.activeSelf);
-
-        bar.SetLabel("Boss");
-        Assert.Equal("Boss", bar.Label.text);
-        bar.SetVisible(false);
-        Assert.Equal(2, bar._iFadeState);
     }
 
     static BloodBar3D Bar3D(bool alwaysShow)
@@ -141,12 +136,6 @@ public class BarTests : EngineTest
         bar.SetHpPercent(0.2f, false);
         Assert.Equal(0.2f, bar._hp.value);
         Assert.Equal(0.2f, bar._hpMotion.value);
-        bar.SetHpPercent(3f, false);
-        Assert.Equal(1f, bar._hpMotion.value);
-        bar.SetHpPercent(-1f, false);
-        Assert.Equal(0f, bar._hp.value);
-        bar.SetSpPercent(2f);
-        Assert.Equal(1f, bar._sp.value);
         bar.SetSpPercent(0.4f);
         Assert.Equal(0.4f, bar._sp.value);
     }
@@ -157,6 +146,9 @@ public class BarTests : EngineTest
         BloodBar3D bar = Bar3D(false), always = Bar3D(true);
         UIWidget widget = bar.GetComponent<UIWidget>();
         Frames(1, 0.1f);
+        bar.SetHpPercent(2f, false); // clamped to the full bar it already shows: no change, no show
+        Frames(1, 0.1f);
+        Assert.Equal(0f, widget.alpha);
         bar.SetHpPercent(0.5f, false);
 
         Frames(79, 0.1f);

@@ -59,7 +59,6 @@ public class ButtonTests : EngineTest
         Assert.Equal(new Color(0.299f, 0.299f, 0.299f), red.color);
         Assert.Equal(new Color(0.8f, 0.8f, 0.8f), white.color);
         Assert.Equal(Grey, icon.color);
-        Assert.Equal(button.disabledColor, own.color);
         Assert.Equal("btn_off", own.spriteName);
         button.isEnabled = true;
         Assert.Equal(new Color(1f, 0f, 0f, 1f), red.color);

@@ -196,4 +196,21 @@ public class LayoutTests : EngineTest
         Assert.Equal(4, go.transform.childCount);
         Positions("-30,0 -10,0 10,0 30,0", now.Select(s => s.transform).ToArray());
     }
+
+    [Fact]
+    public void UITextImage_keeps_the_option_and_the_limit_given_before_Start()
+    {
+        GameObject root = InitUI();
+        UITextImage limited = Child(root).AddComponent<UITextImage>(), vertical = Child(root).AddComponent<UITextImage>();
+        limited.rowOrColLimitNum = 3;
+        limited.gameObject.AddComponent<UIWidget>();
+        vertical._widget = vertical.gameObject.AddComponent<UIWidget>();
+        vertical.SetLayoutOption(LayoutOption.VerticalCenter);
+        limited.SetText("12345");
+        vertical.SetText("123");
+        Frames(1);
+
+        Assert.Equal(2, limited.GetComponentsInChildren<UISprite>().Select(s => s.transform.localPosition.y).Distinct().Count());
+        Assert.Single(vertical.GetComponentsInChildren<UISprite>().Select(s => s.transform.localPosition.x).Distinct());
+    }
 }

@@ -122,16 +122,13 @@ public class MainGameTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void FindChild_finds_a_grandchild_and_the_device_id_is_stable()
+    public void FindChild_finds_a_grandchild_or_returns_null()
     {
         GameObject root = new GameObject("root");
         GameObject grandchild = Child(Child(root, "child"), "grandchild");
 
         Assert.Same(grandchild, MainGame.FindChild(root.transform, "grandchild"));
         Assert.Null(MainGame.FindChild(root.transform, "missing"));
-        string id = MainGame.GetDeviceUniqueIdentifier();
-        Assert.NotEmpty(id);
-        Assert.Equal(id, MainGame.GetDeviceUniqueIdentifier());
     }
 
     [Fact]

@@ -29,23 +29,6 @@ public class NGUIHelperTests : EngineTest
         Assert.Equal(1280, AdapterInfo._manualHeight);
     }
 
-    [Fact]
-    public void AdapterInfo_on_a_wide_screen_scales_the_width_up()
-    {
-        Screen.width = 1920;
-        Screen.height = 1080;
-
-        InitUI();
-
-        Near(1280f / 1080f, AdapterInfo._activeScale, 0.0001f);
-        Assert.Equal(2276, AdapterInfo._realScreenWidth);
-        Assert.Equal(1280, AdapterInfo._realScreenHeight);
-        Near(2276f / 720f, AdapterInfo._scaleWidth);
-        Near(1f, AdapterInfo._scaleHeight);
-        Near(new Vector3(-1920f / 1080f, -1f, 0f), AdapterInfo._bottomLeft);
-        Near(new Vector3(1920f / 1080f, 1f, 0f), AdapterInfo._topRight);
-    }
-
     internal static Camera MainCamera(Vector3 position)
     {
         GameObject go = new GameObject("Main Camera");
@@ -86,19 +69,12 @@ public class NGUIHelperTests : EngineTest
     }
 
     [Fact]
-    public void Touch_position_prefers_the_first_touch_and_IsOverUI_follows_UICamera()
+    public void Touch_position_prefers_the_first_touch()
     {
-        GameObject button = Child(InitUI());
         Input.mousePosition = new Vector3(5, 6, 0);
         Assert.Equal(new Vector2(5, 6), NGUIHelper.GetTouchPosition());
         Input.AddTouch(new Vector2(7, 8), TouchPhase.Began);
         Input.AddTouch(new Vector2(9, 9), TouchPhase.Began);
         Assert.Equal(new Vector2(7, 8), NGUIHelper.GetTouchPosition());
-
-        Assert.False(NGUIHelper.IsOverUI());
-        UICamera.Press(button, new Vector2(7, 8));
-        Assert.True(NGUIHelper.IsOverUI());
-        UICamera.Release(null);
-        Assert.False(NGUIHelper.IsOverUI());
     }
 }

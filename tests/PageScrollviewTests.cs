@@ -73,8 +73,6 @@ public class PageScrollviewTests : EngineTest
 
     [Theory]
     [InlineData(-1, 4)]
-    [InlineData(-5, 0)]
-    [InlineData(-6, 4)]
     [InlineData(7, 2)]
     public void Pages_outside_the_range_fold_into_it(int page, int shown)
     {

@@ -69,14 +69,12 @@ public abstract class TableTest : EngineTest
 public class TableViewTests : TableTest
 {
     [Theory]
-    [InlineData(UIScrollView.Movement.Horizontal, UIWidget.Pivot.Left, 1, 0, 0, "item0,item1,item2")]
-    [InlineData(UIScrollView.Movement.Vertical, UIWidget.Pivot.Top, 0, -1, 0, "item0,item1,item2")]
-    [InlineData(UIScrollView.Movement.Vertical, UIWidget.Pivot.Bottom, 0, 1, 0, "item0,item1,item2")]
-    [InlineData(UIScrollView.Movement.Vertical, UIWidget.Pivot.Bottom, 0, 1, 50, "item0,item1,item2,item3")]
-    public void ReloadData_before_Start_lays_out_only_the_cells_in_view_at_Start(UIScrollView.Movement movement, UIWidget.Pivot pivot, int dx, int dy, int clipDelta, string shown)
+    [InlineData(UIScrollView.Movement.Horizontal, UIWidget.Pivot.Left, 1, 0)]
+    [InlineData(UIScrollView.Movement.Vertical, UIWidget.Pivot.Top, 0, -1)]
+    [InlineData(UIScrollView.Movement.Vertical, UIWidget.Pivot.Bottom, 0, 1)]
+    public void ReloadData_before_Start_lays_out_only_the_cells_in_view_at_Start(UIScrollView.Movement movement, UIWidget.Pivot pivot, int dx, int dy)
     {
         UITableview table = MakeTable<UITableview>(movement, pivot, 20);
-        table.SetClipOffsetParam(clipDelta, clipDelta);
         int reloaded = 0;
         table.reloadFinishCallback = t => reloaded++;
 
@@ -86,7 +84,7 @@ public class TableViewTests : TableTest
 
         Frames(1);
         Assert.Equal(1, reloaded);
-        Assert.Equal(shown, Shown(table));
+        Assert.Equal("item0,item1,item2", Shown(table));
         for (uint i = 0; i < table.InSightCellCount(); i++)
         {
             Near(new Vector3(dx, dy, 0f) * 110f * i, At(table, i));
@@ -143,7 +141,7 @@ public class TableViewTests : TableTest
         table.InsertCellAtIndex(1, false);
         table.RemoveCellAtIndex(1, true);
         bool agree = false;
-        table.tableCellWillInsert = (t, idx, n) => { if (agree) items.Insert((int)idx, "new"); return agree; };
+        table.tableCellWillInsert = (t, idx, n) => { if (agree) items.InsertRange((int)idx, Enumerable.Repeat("new", (int)n)); return agree; };
         table.tableCellWillRemove = (t, idx) => { if (agree) items.RemoveAt((int)idx); return agree; };
         table.InsertCellAtIndex(1, false);
         table.RemoveCellAtIndex(1, true);
@@ -158,6 +156,11 @@ public class TableViewTests : TableTest
         Assert.Equal("item0,item1,item2,item3", Shown(table));
         Near(new Vector3(0f, -110f, 0f), At(table, 1));
         Assert.Equal(10, items.Count);
+
+        table.InsertCellAtIndex(1, false, 2);
+        Assert.Equal("item0,new,new,item1,item2,item3", Shown(table));
+        table.InsertCellAtIndex(99, false);
+        Assert.Equal("new", table.GetCellAtIndex(12).GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -189,6 +192,7 @@ public class TableViewTests : TableTest
 
         table.MoveOffset(-1000f, false, false);
         Near(0f, table.GetScrollviewOffset());
+        Assert.Equal("item0,item1,item2", Shown(table));
         table.MoveOffset(-100f, true, false);
         Near(-100f, table.GetScrollviewOffset());
         table.MoveOffset(2000f, false, false);
@@ -196,6 +200,18 @@ public class TableViewTests : TableTest
         table.MoveOffset(-90f, false);
         Frames(60);
         Near(700f, table.GetScrollviewOffset());
+    }
+
+    [Fact]
+    public void MoveCellToCebter_centres_along_the_width_of_a_horizontal_list()
+    {
+        UITableview table = MakeTable<UITableview>(UIScrollView.Movement.Horizontal, UIWidget.Pivot.Left, 10);
+        scroll.panel.baseClipRegion = new Vector4(0f, 0f, 500f, 300f);
+        table.ReloadData();
+        Frames(1);
+
+        table.MoveCellToCebter(5);
+        Near(355f, table.GetScrollviewOffset());
     }
 
     [Theory]

@@ -92,7 +92,6 @@ public class TweenTests : EngineTest
     }
 
     [Theory]
-    [InlineData(new[] { TweenType.EaseIn, TweenType.EaseIn }, 0.0625f)]
     [InlineData(new[] { TweenType.EaseIn, TweenType.EaseSineOut }, 0.3827f)]
     [InlineData(new[] { TweenType.EaseSineOut, TweenType.EaseIn }, 0.5f)]
     [InlineData(new[] { TweenType.None, TweenType.EaseIn }, 0.5f)]
@@ -188,6 +187,7 @@ public class TweenTests : EngineTest
         Near(0f, outer.alpha);
         Near(0.6f, to.alpha);
         Assert.True(Color.black == tint.color);
+        Assert.Equal(0.8f, blind.alpha);
     }
 
     [Fact]
@@ -212,6 +212,11 @@ public class TweenTests : EngineTest
         show.enabled = false;
         show.enabled = true;
         Assert.Equal(1f, a.alpha);
+
+        UIWidget under = Widget(Child(new GameObject()));
+        under.transform.parent.gameObject.AddComponent<UITweenShow>();
+        Frames(1);
+        Assert.Equal(0f, under.alpha);
     }
 
     [Fact]

@@ -61,7 +61,7 @@ namespace UIExt
 						if(loop)
 						{
 							mCurrent = mTarget;
-							if(_loopWaitTime<0.001f)
+							if(loopDelta<0.001f)
 							{
 								mCurrent = mFrom;
 							}

@@ -698,8 +698,8 @@ namespace UIExt
 
         /// <summary>
         /// idx is clamped to the old count. The callback tableCellWillInsert must grow the data
-        /// source, otherwise IsIndexValid rejects the end position and nothing happens. Returns
-        /// without change when no callback is set or the callback returns false.
+        /// source before IsIndexValid checks idx against the new count. Returns without change
+        /// when no callback is set or the callback returns false.
         /// </summary>
         public void InsertCellAtIndex(uint idx, bool moveCell = true, uint numCell = 1)
         {
@@ -707,12 +707,12 @@ namespace UIExt
             if (idx >= count)
                 idx = count;
             
+            if (tableCellWillInsert == null || !tableCellWillInsert(this, idx, numCell))
+                return;
             if (IsIndexValid(idx) == false)
             {
                 return;
             }
-            if (tableCellWillInsert == null || !tableCellWillInsert(this, idx, numCell))
-                return;
 
             UpdateCellsPosition();
             UpdateContentSize();
@@ -725,7 +725,7 @@ namespace UIExt
             {
                 for (int i = 0; i < indices.Count; ++i)
                 {
-                    if (indices[i] < cell.Index)
+                    if (indices[i] < idx)
                         continue;
                     // Indexing usedCells with i relies on usedCells and the sorted indices sharing
                     // the same order.
@@ -973,15 +973,18 @@ namespace UIExt
         }
 
 		/// <summary>
-		/// Always uses the vertical view size, so it is only correct for vertical lists. The offset
-		/// is clamped so the ends cannot be centred past the content.
+		/// Uses the view size along the scroll axis. The offset is clamped so the ends cannot be
+		/// centred past the content.
 		/// </summary>
 		public void MoveCellToCebter(uint idx)
 		{
             float p = GetOffsetByIndex(idx);
             float viewSize;
             Vector2 size = scrollview.panel.GetViewSize();
-            viewSize = size.y - scrollview.panel.clipSoftness.y * 2;
+            if(scrollview.movement == UIScrollView.Movement.Horizontal)
+                viewSize = size.x - scrollview.panel.clipSoftness.x * 2;
+            else
+                viewSize = size.y - scrollview.panel.clipSoftness.y * 2;
             float cellSize = GetCellSize(idx);
             float offset = p - viewSize * 0.5f + cellSize * 0.5f;
             float min = MinOffset();
@@ -1317,6 +1320,8 @@ namespace UIExt
             }
 
             SetContainerOffset(p, spring);
+            if (!spring)
+                UpdateScroll();
         }
 
         /// <summary>

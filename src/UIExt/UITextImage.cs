@@ -35,7 +35,7 @@ public class UITextImage : MonoBehaviour
 		
 		if(null == _layout)
 		{
-			SetLayoutOption(_option);
+			SetLayoutOption(_option, rowOrColLimitNum);
 		}
 		
 		_start = true;
@@ -56,6 +56,7 @@ public class UITextImage : MonoBehaviour
 		{
 			// The layout is added to the widget's object, not this one, so _widget must be set
 			// before the first call.
+			_option = option;
 			_layout = _widget.gameObject.AddComponent <UILayoutByRowColLimit>();
 			_layout.rowOrColLimitNum  = rowOrColLimitNum;
 			_layout.layoutOption = _option ;

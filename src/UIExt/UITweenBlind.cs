@@ -32,9 +32,9 @@ namespace UIExt
         public override void Step(float t)
         {
             // Each of the _blinks periods shows alpha 0 for its first half and the original alpha
-            // for its second. _blinks must not be 0.
+            // for its second, so t = 1 ends shown. _blinks must not be 0.
             float part = 1f / this._blinks;
-            float ratio = t % part;
+            float ratio = t >= 1f ? part : t % part;
             this._sprite.alpha = ratio > part / 2 ? this._originalAlpha : 0;
         }
     }

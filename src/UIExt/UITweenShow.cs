@@ -29,6 +29,8 @@ namespace UIExt
         protected override void OnEnable()
         {
             base.OnEnable();
+            if (_widgets == null)
+                return;
             for (int i = 0; i < _widgets.Length; i++)
             {
                 _widgets[i].alpha = show ? 1.0f : 0.0f;

@@ -9,8 +9,7 @@ public class UICamera : MonoBehaviour
     public enum ClickNotification
     {
         None,
-        Always,
-        BasedOnDelta
+        Always
     }
 
     public class MouseOrTouch
@@ -111,7 +110,7 @@ public class UIButtonColor : MonoBehaviour
         Disabled
     }
 
-    public GameObject tweenTarget;
+    protected GameObject tweenTarget;
     public Color hover = new Color(0.88f, 0.88f, 0.88f, 1f);
     public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
     public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
@@ -151,11 +150,6 @@ public class UIButtonColor : MonoBehaviour
     }
 
     private void Start() { Init(); }
-
-    protected virtual void OnHover(bool isOver)
-    {
-        if (isEnabled) SetState(isOver ? State.Hover : State.Normal, false);
-    }
 
     protected virtual void OnPress(bool isPressed)
     {

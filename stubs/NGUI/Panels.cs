@@ -65,8 +65,7 @@ public class UIScrollView : MonoBehaviour
     public enum Movement
     {
         Horizontal,
-        Vertical,
-        Unrestricted
+        Vertical
     }
 
     public delegate void OnDragNotification();
@@ -123,7 +122,7 @@ public class UIScrollView : MonoBehaviour
         MoveRelative(offset);
     }
 
-    public void MoveRelative(Vector3 offset)
+    private void MoveRelative(Vector3 offset)
     {
         panel.cachedTransform.localPosition += offset;
         Vector2 co = panel.clipOffset;
@@ -213,8 +212,8 @@ public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
-    public Vector3 target;
-    public float strength = 10f;
+    private Vector3 target;
+    private float strength = 10f;
     public OnFinished onFinished;
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -249,8 +248,8 @@ public class SpringPanel : MonoBehaviour
 /// <summary>Eases a transform's local position toward a target each frame.</summary>
 public class SpringPosition : MonoBehaviour
 {
-    public Vector3 target;
-    public float strength = 10f;
+    private Vector3 target;
+    private float strength = 10f;
 
     public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
     {
@@ -322,8 +321,5 @@ public class TweenAlpha : UITweener
 
 public class TweenPosition : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void OnUpdate(float factor) { transform.localPosition = from + (to - from) * factor; }
+    protected override void OnUpdate(float factor) { }
 }

@@ -7,7 +7,6 @@ public class UIRoot : MonoBehaviour
     public enum Scaling
     {
         Flexible,
-        Constrained,
         ConstrainedOnMobiles
     }
 
@@ -54,7 +53,7 @@ public class UIRoot : MonoBehaviour
     private void Update() { UpdateScale(); }
 
     /// <summary>Scales the root so activeHeight units span two world units, the camera's view.</summary>
-    public void UpdateScale()
+    private void UpdateScale()
     {
         float s = 2f / activeHeight;
         transform.localScale = new Vector3(s, s, s);

@@ -224,7 +224,7 @@ namespace UnityEngine
         private static System.Random s_Random = new System.Random(0);
 
         /// <summary>Re-seeds the generator; the host calls it so runs repeat.</summary>
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
+        internal static void InitState(int seed) { s_Random = new System.Random(seed); }
 
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
     }

@@ -23,7 +23,6 @@ namespace UnityEngine
             s_Frame++;
             Time.deltaTime = deltaTime;
             Time.smoothDeltaTime = deltaTime;
-            Time.time += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
 
             bool started = true;
@@ -69,7 +68,7 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_Coroutines.Clear();
             s_Frame = 0;
-            Time.deltaTime = Time.smoothDeltaTime = Time.time = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = Time.smoothDeltaTime = Time.realtimeSinceStartup = 0f;
             Screen.width = 1080;
             Screen.height = 1920;
             Application.isEditor = true;
@@ -174,7 +173,6 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float smoothDeltaTime;
-        public static float time;
         public static float realtimeSinceStartup;
     }
 
@@ -216,10 +214,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
@@ -249,7 +244,7 @@ namespace UnityEngine
 
         internal static void EndFrame() { Array.Clear(s_MouseDown, 0, s_MouseDown.Length); }
 
-        public static void Clear()
+        internal static void Clear()
         {
             s_Touches.Clear();
             EndFrame();
