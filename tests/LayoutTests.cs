@@ -201,8 +201,11 @@ public class LayoutTests : EngineTest
     public void UITextImage_keeps_the_option_and_the_limit_given_before_Start()
     {
         GameObject root = InitUI();
-        UITextImage limited = Child(root).AddComponent<UITextImage>(), vertical = Child(root).AddComponent<UITextImage>();
-        limited.rowOrColLimitNum = 3;
+        UITextImage limited = Child(root).AddComponent<UITextImage>(), vertical = Child(root).AddComponent<UITextImage>(), prefixed = Child(root).AddComponent<UITextImage>();
+        limited.rowOrColLimitNum = prefixed.rowOrColLimitNum = 3;
+        prefixed._widget = prefixed.gameObject.AddComponent<UIWidget>();
+        prefixed.SetPrefix("num_");
+        prefixed.SetText("123456");
         limited.gameObject.AddComponent<UIWidget>();
         vertical._widget = vertical.gameObject.AddComponent<UIWidget>();
         vertical.SetLayoutOption(LayoutOption.VerticalCenter);
@@ -211,6 +214,7 @@ public class LayoutTests : EngineTest
         Frames(1);
 
         Assert.Equal(2, limited.GetComponentsInChildren<UISprite>().Select(s => s.transform.localPosition.y).Distinct().Count());
+        Assert.Equal(2, prefixed.GetComponentsInChildren<UISprite>().Select(s => s.transform.localPosition.y).Distinct().Count());
         Assert.Single(vertical.GetComponentsInChildren<UISprite>().Select(s => s.transform.localPosition.x).Distinct());
     }
 }

@@ -114,7 +114,7 @@ public class UITextImage : MonoBehaviour
 	{
 		if(null == _layout)
 		{
-			SetLayoutOption(_option);
+			SetLayoutOption(_option, rowOrColLimitNum);
 		}
 		
 		// Empty text leaves the previous sprites visible, since nothing below runs.
