@@ -110,9 +110,10 @@ public class AdapterWithChildWidth : MonoBehaviour
 			{
 				if(childWidth>_initWidth || adapterOnLessWidth)
 				{
-					// The shift is relative to the previous width; for example 80 to 120 with
-					// effectFactor 0.5 moves the objects 20 to the right.
-					int delta = childWidth-_lastWidth;
+					// The shift is relative to the previous width, or to the initial width on the
+					// first adaptation; for example 80 to 120 with effectFactor 0.5 moves the
+					// objects 20 to the right.
+					int delta = childWidth-(_lastWidth==0 ? _initWidth : _lastWidth);
 					_widget.width = childWidth + modifyWidth*2;
 					delta = (int)(delta*effectFactor);
 					for(int i=0; i<effectObject.Count; i++)

@@ -195,6 +195,7 @@ public class MainGame : MonoBehaviour
             yield return www;
             if (www == null || www.assetBundle == null)
             {
+                MainGame._errorStr = "Load " + resUrl + " failed";
                 yield break;
             }
             MainGame._assertBundles.Add(key, www.assetBundle);

@@ -77,7 +77,7 @@ public class NGUIHelper
         }
         else
         {
-            return GetPositionUnityToNGUI(tf);
+            return GetPositionUnityToNGUI(GetPosition(tf, positionOffset));
         }
     }
 

@@ -47,13 +47,15 @@ public class TypewriterText : MonoBehaviour
 			{
 				this.index++;
                 // On a '[' the index jumps to just past the next "[-]", so a colour tag and the
-                // text it wraps appear in one step. If no "[-]" follows, IndexOf returns -1 and
-                // the index lands one past the '['.
+                // text it wraps appear in one step. If no "[-]" follows, the index stays one past
+                // the '['.
                 if (this.full_text.Substring(this.index - 1, 1) == "[")
 				{
-                    int num = this.index + this.full_text.Substring(this.index, this.full_text.Length - this.index).IndexOf("[-]");
-					num += 3;
-					this.index = num;
+                    int num = this.full_text.Substring(this.index, this.full_text.Length - this.index).IndexOf("[-]");
+					if (num >= 0)
+					{
+						this.index += num + 3;
+					}
 				}
 				this.time = 0f;
 				if (this.lab != null)
@@ -76,7 +78,7 @@ public class TypewriterText : MonoBehaviour
 			this.lab.text = string.Empty;
 		}
 		this.index = 0;
-		this.full_text = text;
+		this.full_text = text ?? string.Empty;
 		this.time = 0f;
 	}
 

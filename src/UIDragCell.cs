@@ -53,6 +53,7 @@ public class UIDragCell : MonoBehaviour
         else
         {
             mPressed = false;
+            mStartingDrag = false;
         }
     }
 

@@ -136,6 +136,15 @@ public class AdapterTests : EngineTest
             Assert.Equal(frames[i], sprite.width);
             Near(new Vector3(iconX[i], 5f, 0f), icon.localPosition);
         }
+
+        // A child already wider at the first adaptation shifts by its excess over the frame.
+        UIWidget wide = Widget(InitUI(), 100);
+        Transform mark = Child(wide.gameObject).transform;
+        AdapterWithChildWidth first = wide.gameObject.AddComponent<AdapterWithChildWidth>();
+        first.child = Widget(wide.gameObject, 160);
+        first.effectObject.Add(mark);
+        Frames(1);
+        Near(60f, mark.localPosition.x);
     }
 
     [Fact]
@@ -196,6 +205,14 @@ public class AdapterTests : EngineTest
             Assert.Equal(frames[i], sprite.height);
             Near(new Vector3(5f, iconY[i], 0f), icon.localPosition);
         }
+
+        UIWidget tall = Widget(InitUI(), 10, 100);
+        Transform mark = Child(tall.gameObject).transform;
+        AdapterWithChildHeight first = tall.gameObject.AddComponent<AdapterWithChildHeight>();
+        first.child = Widget(tall.gameObject, 10, 160);
+        first.effectObject.Add(mark);
+        Frames(1);
+        Near(60f, mark.localPosition.y);
     }
 
     [Fact]

@@ -119,6 +119,13 @@ public class AnimTests : EngineTest
         Assert.Equal("hello", label.text);
         Assert.Equal(2, overs);
         Assert.True(writer.IsOver);
+
+        writer.SetText("a[b");
+        Frames(3, 0.1f);
+        Assert.Equal("a[b", label.text);
+        writer.SetText(null);
+        Frames(1, 0.1f);
+        Assert.Equal("", label.text);
     }
 
     static SpriteAnimation Anim(List<Evt> events)

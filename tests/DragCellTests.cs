@@ -74,6 +74,9 @@ public class DragCellTests : EngineTest
     {
         UICommonDragContainer a = Containers();
         GameObject cell = GameObject.Find("cellA");
+        UICamera.Press(cell, new Vector2(800f, 960f));
+        Frames(8);
+        UICamera.Release(cell);
         Lift(cell, 1);
         UICamera.Release(GameObject.Find("cellB"));
         a.onDragCellAvailable = (c, d) => false;

@@ -18,6 +18,7 @@ public abstract class EngineTest
         UICamera.currentTouch = new UICamera.MouseOrTouch();
         UITweenBase._pause = false;
         MainGame.Instance = null;
+        MainGame._errorStr = string.Empty;
         MainGame._assertBundles = new Dictionary<string, AssetBundle>();
         WxNetState.onNetStateChange = null;
     }

@@ -102,6 +102,7 @@ public class MainGameTests : EngineTest, IDisposable
 
         Assert.Equal(starts, Calls.Contains("Start"));
         Assert.Equal(starts ? 2 : 0, MainGame._assertBundles.Count);
+        Assert.Equal(starts, MainGame._errorStr == string.Empty);
     }
 
     [Fact]

@@ -25,6 +25,10 @@ public static class Program
         PlayerLoop.RunFrames(frames, 1f / 30f);
         PlayerLoop.Quit();
         Console.WriteLine("ran " + frames + " frames; bundles loaded: " + string.Join(", ", MainGame._assertBundles.Keys));
+        if (MainGame._errorStr != string.Empty)
+        {
+            Console.WriteLine("error: " + MainGame._errorStr);
+        }
         return 0;
     }
 }

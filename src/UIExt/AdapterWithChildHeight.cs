@@ -119,9 +119,8 @@ namespace UIExt
 						if (num > this._initHeight || this.adapterOnLessHeight)
 						{
 							// Shifts objects by the change since the last height, not from their
-							// start. The first call compares against 0, so it shifts by the full
-							// height.
-							int num2 = num - this._lastHeight;
+							// start. The first call compares against the initial height.
+							int num2 = num - (this._lastHeight == 0 ? this._initHeight : this._lastHeight);
 							this._widget.height = num + this.modifyHeight * 2;
 							// The factor scales only the object shift, not the widget height. For
 							// example, 40 px at factor 0.5 moves objects by 20.
