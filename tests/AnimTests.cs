@@ -87,6 +87,15 @@ public class AnimTests : EngineTest
         Assert.False(target.activeSelf);
         Frames(5, 0.1f);
         Assert.True(target.activeSelf);
+
+        GameObject host = new GameObject();
+        GameObject inner = Child(host);
+        DelayShow.Begin(host, 0.25f);
+        Frames(2, 0.1f);
+        Assert.True(host.activeSelf);
+        Assert.False(inner.activeSelf);
+        Frames(1, 0.1f);
+        Assert.True(inner.activeSelf);
     }
 
     [Fact]

@@ -64,6 +64,11 @@ public class ButtonTests : EngineTest
         Assert.Equal(new Color(1f, 0f, 0f, 1f), red.color);
         Assert.Equal(new Color(1f, 1f, 1f, 0.5f), icon.color);
         Assert.Equal("btn", own.spriteName);
+
+        button.tweenColor = false;
+        button.isEnabled = false;
+        button.isEnabled = true;
+        Assert.Equal(new Color(1f, 0f, 0f, 1f), red.color);
     }
 
     [Fact]
@@ -80,6 +85,13 @@ public class ButtonTests : EngineTest
         Tap(button.gameObject);
         Assert.False(button.toggle);
         Assert.Equal("off", sprite.spriteName);
+
+        UIToogleButton on = Button<UIToogleButton>("On", "off");
+        on.toggleSprite = "on";
+        on.toggle = true;
+        Frames(1);
+        Tap(on.gameObject);
+        Assert.Equal("off", on.GetComponent<UISprite>().spriteName);
     }
 
     [Fact]

@@ -46,6 +46,15 @@ public class InputTests : EngineTest
         UICamera.Press(go, Vector2.zero);
         UICamera.Release(go);
         Assert.Equal(1, _clicks);
+
+        UIEventListener.Get(go).onClick = g => _clicks += 10;
+        UICamera.Press(go, Vector2.zero);
+        UICamera.Release(go);
+        Frames(1, Dt);
+        Assert.Equal(11, _clicks);
+        UICamera.Press(go, Vector2.zero);
+        UICamera.Release(go);
+        Assert.Equal(21, _clicks);
     }
 
     [Fact]

@@ -67,6 +67,22 @@ public class LayoutTests : EngineTest
         ScreenRect(w, left, bottom, right, top);
     }
 
+    [Theory]
+    [InlineData(UIWidget.Pivot.Bottom)]
+    [InlineData(UIWidget.Pivot.BottomRight)]
+    [InlineData(UIWidget.Pivot.Top)]
+    [InlineData(UIWidget.Pivot.TopRight)]
+    public void UIAdjustPosition_centres_the_widget_from_any_pivot(UIWidget.Pivot pivot)
+    {
+        UIWidget w;
+        UIAdjustPosition adjust = Tip(out w);
+        w.pivot = pivot;
+
+        adjust.AdjustScreenPosition(new Vector3(540f, 960f, 0f));
+
+        ScreenRect(w, 90f, 210f, 990f, 1710f);
+    }
+
     [Fact]
     public void UIAdjustPosition_world_and_touch_forms_take_the_same_way()
     {
@@ -144,6 +160,14 @@ public class LayoutTests : EngineTest
 
         layout.SetLayoutOption(LayoutOption.HorizontalCenter);
         Positions("-50,0 50,0", kids);
+
+        GameObject column = Child(InitUI());
+        Transform[] items = Kids(column, 2);
+        UILayoutChildren topDown = column.AddComponent<UILayoutChildren>();
+        topDown.verticalSpace = 60f;
+        topDown.SetLayoutOption(LayoutOption.TopDown);
+        Frames(1);
+        Positions("0,0 0,-60", items);
     }
 
     [Theory]

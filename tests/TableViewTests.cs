@@ -161,6 +161,17 @@ public class TableViewTests : TableTest
         Assert.Equal("item0,new,new,item1,item2,item3", Shown(table));
         table.InsertCellAtIndex(99, false);
         Assert.Equal("new", table.GetCellAtIndex(12).GetComponent<UILabel>().text);
+
+        // A cell dropped at index 1 gives its slot to a new cell; the shown cells after it move on.
+        table = MakeTable<UITableview>(UIScrollView.Movement.Vertical, UIWidget.Pivot.Top, 10);
+        table.ReloadData();
+        Frames(1);
+        UITableviewCell dropped = Child(table.gameObject, "Dropped").AddComponent<UITableviewCell>();
+        dropped.gameObject.AddComponent<UILabel>();
+        dropped.Index = 1;
+        items.Insert(1, "drop");
+        table.InsertCell(dropped);
+        Assert.Equal("item0,drop,item1,item2", Shown(table));
     }
 
     [Fact]

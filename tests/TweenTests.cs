@@ -48,7 +48,7 @@ public class TweenTests : EngineTest
         Assert.Equal(0, finishes);
         Frames(1, 0.5f);
         Assert.Equal(1, finishes);
-        Assert.True(enabledInCallback);
+        Assert.False(enabledInCallback);
         Assert.False(tw.enabled);
         Assert.Equal(0.1f, tw.Elapsed);
         Near(100f, go.transform.localPosition.x);
@@ -72,6 +72,13 @@ public class TweenTests : EngineTest
         tw.Stop();
         Assert.False(tw.enabled);
         Assert.Equal(tw.Duration, tw.Elapsed);
+
+        // A finish callback that restarts the tween keeps it running.
+        tw._loop = false;
+        tw.onFinish = t => t.Restart();
+        tw.Begin();
+        Frames(4);
+        Assert.True(tw.enabled);
     }
 
     public static IEnumerable<object[]> Curves = Enum.GetValues<TweenType>().Select(t => new object[] { t });
@@ -188,6 +195,15 @@ public class TweenTests : EngineTest
         Near(0.6f, to.alpha);
         Assert.True(Color.black == tint.color);
         Assert.Equal(0.8f, blind.alpha);
+
+        // Switched off and on again in a hidden half, the blink still shows the real alpha.
+        UITweenBlind blink = blind.GetComponent<UITweenBlind>();
+        blink.Begin();
+        Frames(1, Dt);
+        blink.enabled = false;
+        blink.enabled = true;
+        Frames(3, Dt);
+        Assert.Equal(0.8f, blind.alpha);
     }
 
     [Fact]
@@ -235,14 +251,19 @@ public class TweenTests : EngineTest
         Near(new Vector3(100f, 10f, 0f), go.transform.localPosition);
     }
 
+    class MeasuredBezier : UITweenBezier
+    {
+        public float Measure() { return Length(1f); }
+    }
+
     [Theory]
-    [InlineData(0, 5f, 0f)]
-    [InlineData(1, 2.5f, 5f)]
-    [InlineData(2, 5f, 7.5f)]
-    public void Bezier_is_linear_quadratic_or_cubic_by_control_points(int controls, float midX, float midY)
+    [InlineData(0, 5f, 0f, 10f)]
+    [InlineData(1, 2.5f, 5f, 15.403f)]
+    [InlineData(2, 5f, 7.5f, 20f)]
+    public void Bezier_is_linear_quadratic_or_cubic_by_control_points(int controls, float midX, float midY, float length)
     {
         GameObject go = new GameObject();
-        UITweenBezier bezier = Tw<UITweenBezier>(go, 0.2f);
+        MeasuredBezier bezier = Tw<MeasuredBezier>(go, 0.2f);
         bezier._postionEnd = new Vector3(10f, 0f, 0f);
         bezier._controlPoints = new[] { new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 0f) }.Take(controls).ToArray();
 
@@ -250,6 +271,7 @@ public class TweenTests : EngineTest
         Near(new Vector3(midX, midY, 0f), go.transform.localPosition);
         Frames(5, Dt);
         Near(new Vector3(10f, 0f, 0f), go.transform.localPosition);
+        Near(length, bezier.Measure(), 0.01f);
     }
 
     [Fact]

@@ -140,6 +140,7 @@ namespace UIExt{
                         _hpMotion.value = percent;
                     }
                     _currVal = percent;
+                    _targetVal = percent;
                 }
 
                 Show(true);

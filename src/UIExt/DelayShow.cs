@@ -59,7 +59,16 @@ namespace UIExt{
 			{
 				return;
 			}
-			_gameObject.SetActive(show);
+			// The host itself stays active so Update keeps counting; its children are hidden
+			// instead.
+			if(_gameObject==gameObject)
+			{
+				NGUITools.SetActiveChildren(_gameObject, show);
+			}
+			else
+			{
+				_gameObject.SetActive(show);
+			}
 			if(onShow!=null)
 			{
 				onShow.Invoke(show);
@@ -92,6 +101,11 @@ namespace UIExt{
 			ls._gameObject = go;
 			ls.delay = delay;
 			ls.enabled = true;
+			ls._elapsed = 0f;
+			if(ls._show)
+			{
+				ls.Show(false);
+			}
 		}
 	}
 }

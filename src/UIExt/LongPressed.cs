@@ -70,6 +70,7 @@ namespace UIExt{
 			{
 				_resetOnClick = false;
 				_listener.onClick = _cacheOnClick;
+				_cacheOnClick = null;
 			}
 		}
 

@@ -75,6 +75,11 @@ namespace UIExt{
 							if (xy.z < min.z) min.z = xy.z;
 						}
 					}
+					if (min.x > max.x)
+					{
+						// No enabled widget below this one: a point, as with no widgets at all.
+						return new Bounds(trans.position, Vector3.zero);
+					}
 					Bounds bounds = new Bounds(min, Vector3.zero);
 					bounds.Encapsulate(max);
 					return bounds;

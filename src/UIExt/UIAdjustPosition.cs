@@ -165,14 +165,14 @@ public class UIAdjustPosition : MonoBehaviour
 				if(adjustWidget.pivot == UIWidget.Pivot.Bottom)
 				{
 					Vector3 vec = adjustWidget.transform.localPosition;
-					vec.y += height*0.5f;
+					vec.y -= height*0.5f;
 					adjustWidget.transform.localPosition = vec;
 				}
 				else if(adjustWidget.pivot == UIWidget.Pivot.BottomRight)
 				{
 					Vector3 vec = adjustWidget.transform.localPosition;
 					vec.x += width*0.5f;
-					vec.y += height*0.5f;
+					vec.y -= height*0.5f;
 					adjustWidget.transform.localPosition = vec;
 				}
 				else if(adjustWidget.pivot == UIWidget.Pivot.Right)
@@ -184,14 +184,14 @@ public class UIAdjustPosition : MonoBehaviour
 				else if(adjustWidget.pivot == UIWidget.Pivot.Top)
 				{
 					Vector3 vec = adjustWidget.transform.localPosition;
-					vec.y -= height*0.5f;
+					vec.y += height*0.5f;
 					adjustWidget.transform.localPosition = vec;
 				}
 				else if(adjustWidget.pivot == UIWidget.Pivot.TopRight)
 				{
 					Vector3 vec = adjustWidget.transform.localPosition;
-					vec.x -= width*0.5f;
-					vec.y -= height*0.5f;
+					vec.x += width*0.5f;
+					vec.y += height*0.5f;
 					adjustWidget.transform.localPosition = vec;
 				}
 				else if(adjustWidget.pivot == UIWidget.Pivot.TopLeft)

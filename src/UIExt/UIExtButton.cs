@@ -96,7 +96,7 @@ namespace UIExt
                 foreach (Transform child in panelChild.transform)
                     child.localScale = new Vector3(1, 1, 1);
             }
-            if (_label != null && tweenColor )
+            if (_label != null && (tweenColor || disableTweenColor))
              {
                  if (_labelColor != null)
                  {

@@ -18,9 +18,6 @@ namespace UIExt
         Right
     }
 
-    /// <summary>
-    /// TopDown comes first: UILayoutChildren.Start treats it as the unset value.
-    /// </summary>
     public enum LayoutOption
     {
         TopDown,

@@ -236,7 +236,7 @@ public class UILayoutChildren : MonoBehaviour
     protected int _activeCount;
 
     private bool _start;
-    private LayoutOption layoutOptionStart;
+    private LayoutOption? layoutOptionStart;
 
     public int activeCount
     {
@@ -311,11 +311,10 @@ public class UILayoutChildren : MonoBehaviour
     void Start()
     {
         _start = true;
-        // A stored TopDown cannot be told apart from the default value, so asking for TopDown
-        // before Start keeps the inspector setting.
-        if(this.layoutOptionStart!=LayoutOption.TopDown)
+        // An option asked for before Start, TopDown included, replaces the inspector setting.
+        if(this.layoutOptionStart!=null)
         {
-            this.layoutOption = layoutOptionStart;
+            this.layoutOption = layoutOptionStart.Value;
         }
         Layout();
     }

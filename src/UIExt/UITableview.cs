@@ -774,12 +774,12 @@ namespace UIExt
             {
                 for (int i = 0; i < indices.Count; ++i)
                 {
-                    if (indices[i] < cell.Index)
+                    if (indices[i] < idx)
                         continue;
-                    cell = usedCells[i] as UITableviewCell;
-                    cell.Index = cell.Index + 1;
-                    indices[i] = cell.Index;
-                    SpringPosition.Begin(cell.gameObject, GetCellPosition(cell.Index), 15F);     
+                    UITableviewCell shifted = usedCells[i] as UITableviewCell;
+                    shifted.Index = shifted.Index + 1;
+                    indices[i] = shifted.Index;
+                    SpringPosition.Begin(shifted.gameObject, GetCellPosition(shifted.Index), 15F);     
                 }
             }
             MoveCellOutOfSight(cell);

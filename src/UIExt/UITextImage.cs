@@ -117,8 +117,8 @@ public class UITextImage : MonoBehaviour
 			SetLayoutOption(_option, rowOrColLimitNum);
 		}
 		
-		// Empty text leaves the previous sprites visible, since nothing below runs.
-		if(_text.Length>0)
+		// Empty text hides the sprites already made.
+		if(_text.Length>0 || null != _children)
 		{
 			if(null == _children)
 			{

@@ -14,6 +14,13 @@ public class UIToogleButton : UIExtButton {
 	protected override void OnInit ()
 	{
 		base.OnInit ();
+		// A toggle set on from the start shows the toggle sprite and keeps the normal one to go
+		// back to.
+		if(toggle && toggleSprite!=string.Empty)
+		{
+			o_nomalSprite = normalSprite;
+			normalSprite = toggleSprite;
+		}
 	}
 	
 	/// <summary>

@@ -195,15 +195,15 @@ namespace UIExt
             this.Step(t);
             if (this.IsFinish())
             {
-                // onFinish runs before Stop, so the callback still sees the tween enabled, and
-                // Stop then sets elapsed to the duration.
+                // Stop runs before onFinish, so the callback sees the tween stopped and may
+                // restart or begin it again.
                 if (!this._loop)
                 {
+                    this.Stop();
                     if (this.onFinish != null)
                     {
                         this.onFinish(this);
                     }
-                    this.Stop();
                 }
                 else
                 {

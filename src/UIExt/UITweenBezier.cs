@@ -133,20 +133,18 @@ namespace UIExt
         /// <returns></returns>
         protected float CalSpeedX(float u)
         {
-            // The linear case returns 0 here, so Length is 0 for curves without control points.
+            // Without control points the speed is the constant end minus start.
             if (_controlPoints == null || _controlPoints.Length == 0)
             {
-                return 0f;
+                return _postionEnd.x - _postionStart.x;
             }
             int count = _controlPoints.Length;
             if (count == 1)
             {
-                // Quadratic derivative with the common factor 2 left out: (P1 - 2P0) + 2u(P0 + P2
-                // - P1). It matches the true derivative 2[(P1 - P0) + u(P0 - 2P1 + P2)] only up to
-                // scale and terms.
-                float m = _controlPoints[0].x - 2 * _postionStart.x;
+                // Quadratic derivative: 2(P1 - P0) + 2u(P0 - 2P1 + P2).
+                float m = 2 * (_controlPoints[0].x - _postionStart.x);
                 float n = u;
-                m = m + n * 2 * (_postionStart.x + _postionEnd.x - _controlPoints[0].x);
+                m = m + n * 2 * (_postionStart.x + _postionEnd.x - 2 * _controlPoints[0].x);
                 return m;
             }
             else
@@ -170,14 +168,14 @@ namespace UIExt
         {
             if (_controlPoints == null || _controlPoints.Length == 0)
             {
-                return 0f;
+                return _postionEnd.y - _postionStart.y;
             }
             int count = _controlPoints.Length;
             if (count == 1)
             {
-                float m = _controlPoints[0].y - 2 * _postionStart.y;
+                float m = 2 * (_controlPoints[0].y - _postionStart.y);
                 float n = u;
-                m = m + n * 2 * (_postionStart.y + _postionEnd.y - _controlPoints[0].y);
+                m = m + n * 2 * (_postionStart.y + _postionEnd.y - 2 * _controlPoints[0].y);
                 return m;
             }
             else
@@ -200,14 +198,14 @@ namespace UIExt
         {
             if (_controlPoints == null || _controlPoints.Length == 0)
             {
-                return 0f;
+                return _postionEnd.z - _postionStart.z;
             }
             int count = _controlPoints.Length;
             if (count == 1)
             {
-                float m = _controlPoints[0].z - 2 * _postionStart.z;
+                float m = 2 * (_controlPoints[0].z - _postionStart.z);
                 float n = u;
-                m = m + n * 2 * (_postionStart.z + _postionEnd.z - _controlPoints[0].z);
+                m = m + n * 2 * (_postionStart.z + _postionEnd.z - 2 * _controlPoints[0].z);
                 return m;
             }
             else

@@ -21,10 +21,10 @@ namespace UIExt
         protected override void OnEnable()
         {
             base.OnEnable();
-            if (this._isRunning)
+            if (this._isRunning && this._sprite.alpha > 0)
             {
                 // The target's current alpha is captured again on each re-enable, so it is what
-                // the blink restores.
+                // the blink restores; a 0 left by a hidden half keeps the alpha captured before.
                 this._originalAlpha = _sprite.alpha;
             }
         }

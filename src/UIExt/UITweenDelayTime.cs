@@ -21,8 +21,8 @@ namespace UIExt
             {
                 if(!this._loop)
                 {
-                    // Here Stop comes before onFinish, the opposite of UITweenBase, so the
-                    // callback sees the tween already disabled.
+                    // Stop comes before onFinish, as in UITweenBase, so the callback sees the
+                    // tween already disabled.
                     Stop();
 
                     if(onFinish != null)

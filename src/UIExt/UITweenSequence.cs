@@ -100,7 +100,10 @@ namespace UIExt
             if (this._currIndex == -1)
             {
                 this._currIndex = 0;
-                this._tweens[this._currIndex].Begin();
+                if (this._currIndex < this._tweens.Length)
+                {
+                    this._tweens[this._currIndex].Begin();
+                }
             }
 
             if (this._currIndex < this._tweens.Length)

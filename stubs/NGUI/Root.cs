@@ -79,6 +79,13 @@ public static class NGUITools
         return panel;
     }
 
+    /// <summary>Sets the active state of each direct child of go.</summary>
+    public static void SetActiveChildren(GameObject go, bool state)
+    {
+        Transform t = go.transform;
+        for (int i = 0; i < t.childCount; i++) t.GetChild(i).gameObject.SetActive(state);
+    }
+
     public static GameObject AddChild(GameObject parent)
     {
         GameObject go = new GameObject("GameObject");
