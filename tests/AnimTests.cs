@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Evt = UIExt.SpriteAnimation.AnimationEvent;
 
-/// <summary>Jobs 20–25: LerpAlpha, DelayShow, TypewriterText, SpriteAnimation, ScreenLight, floating numbers.</summary>
+/// <summary>LerpAlpha, DelayShow, TypewriterText, SpriteAnimation, ScreenLight, floating numbers.</summary>
 public class AnimTests : EngineTest
 {
     [Fact]

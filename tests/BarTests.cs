@@ -2,7 +2,7 @@ using UIExt;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26–27: MotionBar, BloodBar and BloodBar3D.</summary>
+/// <summary>MotionBar, BloodBar and BloodBar3D.</summary>
 public class BarTests : EngineTest
 {
     static UISprite Part(GameObject parent)

@@ -5,7 +5,7 @@ using UIExt;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 19: UITweenBase timing and easing, and every tween driven by engine frames.</summary>
+/// <summary>UITweenBase timing and easing, and every tween driven by engine frames.</summary>
 public class TweenTests : EngineTest
 {
     const float Dt = 0.025f; // under the 1/30 s cap: with a 0.2 s tween, 4 frames are halfway
