@@ -36,11 +36,11 @@ namespace UIExt
             }
             uint maxIdx = numberOfCells - 1;
 
-            float offsetMin = GetScrollviewOffset();
-            float maxContainerOffset = offsetMin - clipOffsetDeltaMin;
+            float offset = GetScrollviewOffset();
+            float startOffset = offset - clipOffsetDeltaMin;
 
 
-            startIdx = GetIndexByOffset(maxContainerOffset);
+            startIdx = GetIndexByOffset(startOffset);
             if (startIdx == UITableview.InvalidIndex)
             {
                 // An offset beyond the content maps to the last cell.
@@ -58,16 +58,16 @@ namespace UIExt
             if (this.scrollview.movement == UIScrollView.Movement.Horizontal)
             {
                 // Moves from the near edge of the view to the far edge.
-                offsetMin += this.scrollview.panel.GetViewSize().x;
+                offset += this.scrollview.panel.GetViewSize().x;
             }
             else
             {
-                offsetMin += this.scrollview.panel.GetViewSize().y;
+                offset += this.scrollview.panel.GetViewSize().y;
             }
 
-            float minContainerOffset = offsetMin + clipOffsetDeltaMin;
+            float endOffset = offset + clipOffsetDeltaMin;
 
-            endIdx = GetIndexByOffset(minContainerOffset);
+            endIdx = GetIndexByOffset(endOffset);
             if (endIdx == UITableview.InvalidIndex)
             {
                 endIdx = maxIdx;
@@ -77,8 +77,8 @@ namespace UIExt
             {
                 // This is the line number. The end is pushed to the last cell of that line, but
                 // never past maxIdx. With 3 per line, 7 becomes 8.
-                uint mod = (endIdx / (uint)numRowsOrCols);
-                uint maxIdxOfRow = ((mod + 1) * (uint)numRowsOrCols) - 1; 
+                uint row = (endIdx / (uint)numRowsOrCols);
+                uint maxIdxOfRow = ((row + 1) * (uint)numRowsOrCols) - 1; 
                 while (endIdx < maxIdx && endIdx < maxIdxOfRow)
                 {
                     ++endIdx;
@@ -105,20 +105,19 @@ namespace UIExt
                 float pos = 0;
                 uint i = 0;
            
-                float horizontalSpace = 0;
-                float verticalSpace = 0;
+                float space = 0;
+                float step = 0;
                                
                 if (this.scrollview.movement == UIScrollView.Movement.Horizontal)
                 {
-                    horizontalSpace = this.horizontalSpace;
-                    // Despite the names, horizontalSpace holds the gap and verticalSpace holds the
-                    // step per line. For example, width 100 and gap 10 gives a step of 110.
-                    verticalSpace = horizontalSpace + gridWidth;
+                    space = this.horizontalSpace;
+                    // For example, width 100 and gap 10 gives a step of 110.
+                    step = space + gridWidth;
                 }
                 else
                 {
-                    horizontalSpace = this.verticalSpace;
-                    verticalSpace = horizontalSpace + gridHeight;
+                    space = this.verticalSpace;
+                    step = space + gridHeight;
                 }
                 // Cells in a line share one offset. With 7 cells, 3 per line and step 110, the
                 // offsets are 0,0,0,110,110,110,220, and the end marker is 330 − 10 = 320.
@@ -130,7 +129,7 @@ namespace UIExt
                          this.cellsPosition.Add(pos);
                         
                     }
-                    pos += verticalSpace;
+                    pos += step;
                 }
 
                 uint column = numOfCells % (uint)numRowsOrCols;
@@ -140,11 +139,11 @@ namespace UIExt
                     {
                         this.cellsPosition.Add(pos);
                     }
-                    pos += verticalSpace;
+                    pos += step;
                 }
 
                 // 方便查找relocated cell的index
-                this.cellsPosition.Add(pos - horizontalSpace);
+                this.cellsPosition.Add(pos - space);
             }
         }
 
