@@ -480,8 +480,7 @@ namespace UIExt
         {
             if(scrollview.movement == UIScrollView.Movement.Horizontal)
             {
-                Vector3 p = scrollview.panel.cachedTransform.localPosition;
-                return Mathf.Abs(p.x - currOffset.x);
+                return Mathf.Abs(scrollview.panel.cachedTransform.localPosition.x - currOffset.x);
             }
             else
             {
@@ -493,8 +492,7 @@ namespace UIExt
         {
             if(scrollview.movement == UIScrollView.Movement.Horizontal)
             {
-                Vector3 p = scrollview.panel.cachedTransform.localPosition;
-                return p.x - _lastOffset;
+                return scrollview.panel.cachedTransform.localPosition.x - _lastOffset;
             }
             else
             {
@@ -943,13 +941,11 @@ namespace UIExt
             float viewSize = 0;
             if(scrollview.movement == UIScrollView.Movement.Horizontal)
             {
-                Vector2 size = scrollview.panel.GetViewSize();
-                viewSize = size.x - scrollview.panel.clipSoftness.x * 2;
+                viewSize = scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2;
             }
             else
             {
-                Vector2 size = scrollview.panel.GetViewSize();
-                viewSize = size.y - scrollview.panel.clipSoftness.y * 2;
+                viewSize = scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2;
             }
             float cellSize = GetCellSize(idx);
             if(p >= sop && p <= sop + viewSize - cellSize)
@@ -1025,8 +1021,7 @@ namespace UIExt
                     // first.
                     int p = (int)cellsPosition[(int)cellsCount];
                     ctl.height = (int)(scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2);
-                    Vector2 size = scrollview.panel.GetViewSize();
-                    viewSize = size.x - scrollview.panel.clipSoftness.x * 2;
+                    viewSize = scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2;
                     // Content shorter than the view is padded to the view size, so MaxOffset comes
                     // out as 0 and the list cannot scroll.
                     if(p < viewSize)
@@ -1075,8 +1070,7 @@ namespace UIExt
                 {
                     int p = (int)cellsPosition[(int)cellsCount];
                     ctl.width = (int)(scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2);
-                    Vector2 size = scrollview.panel.GetViewSize();
-                    viewSize = size.y - scrollview.panel.clipSoftness.y * 2;
+                    viewSize = scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2;
                     if(p < viewSize)
                     {
                         if (dragTable && scrollview.disableDragIfFits == false)
@@ -1151,8 +1145,7 @@ namespace UIExt
             {
                 UIWidget th = scrollview.verticalScrollBar.thumb.GetComponent<UIWidget>();
                 int height = 0;
-                Vector2 size = scrollview.panel.GetViewSize();
-                float viewport = size.y - scrollview.panel.clipSoftness.y * 2;
+                float viewport = scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2;
                 if (scrollview.verticalScrollBar.backgroundWidget != null)
                 {
                     height = scrollview.verticalScrollBar.backgroundWidget.height;
@@ -1189,8 +1182,7 @@ namespace UIExt
             {
                 UIWidget th = scrollview.horizontalScrollBar.thumb.GetComponent<UIWidget>();
                 int width = 0;
-                Vector2 size = scrollview.panel.GetViewSize();
-                float viewport = size.x - scrollview.panel.clipSoftness.x * 2;
+                float viewport = scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2;
                 if (scrollview.horizontalScrollBar.backgroundWidget != null)
                 {
                     width = scrollview.horizontalScrollBar.backgroundWidget.width;
@@ -1247,20 +1239,17 @@ namespace UIExt
         {
             if (scrollview.movement == UIScrollView.Movement.Horizontal)
             {
-                Vector2 size = scrollview.panel.GetViewSize();
-                return contentSize - (size.x - scrollview.panel.clipSoftness.x * 2);
+                return contentSize - (scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2);
             }
             else
             {
                 if(verticalFillOrder == TableViewVerticalFillOrder.TableViewFillTopDown)
                 {
-                    Vector2 size = scrollview.panel.GetViewSize();
-                    return contentSize - (size.y - scrollview.panel.clipSoftness.y * 2);
+                    return contentSize - (scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2);
                 }
                 else
                 {
-                    Vector2 size = scrollview.panel.GetViewSize();
-                    return contentSize - (size.y - scrollview.panel.clipSoftness.y * 2);
+                    return contentSize - (scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2);
                 }
             }
         }
@@ -1439,8 +1428,7 @@ namespace UIExt
             {
                 cell.gameObject.transform.parent = gameObject.transform;
             }
-			Vector3 p = GetCellPosition(cell.Index);
-            cell.gameObject.transform.localPosition = p;
+            cell.gameObject.transform.localPosition = GetCellPosition(cell.Index);
 		}
 
         protected virtual Vector3 GetCellPosition(uint idx)
@@ -1594,8 +1582,7 @@ namespace UIExt
             {
                 if(verticalFillOrder == TableViewVerticalFillOrder.TableViewFillTopDown)
                 {
-                    Vector3 p = scrollview.panel.cachedTransform.localPosition;
-                    return p.y - initOffset.y;
+                    return scrollview.panel.cachedTransform.localPosition.y - initOffset.y;
                 }
                 else
                 {
