@@ -191,7 +191,7 @@ namespace UIExt
                 return;
 
             uint preIdx = 0;
-            uint nextIdx = cellCount - 1;
+            uint maxIdx = cellCount - 1;
 
             if (usedCells.Count > 0)
             {
@@ -216,9 +216,9 @@ namespace UIExt
             {
                 UITableviewCell cell = usedCells[usedCells.Count - 1] as UITableviewCell;
                 preIdx = cell.Index;
-                // The preIdx <= nextIdx test lets cells whose Index has gone past the current
+                // The preIdx <= maxIdx test lets cells whose Index has gone past the current
                 // count also be recycled from the tail.
-                while (preIdx <= nextIdx && preIdx > endIdx)
+                while (preIdx <= maxIdx && preIdx > endIdx)
                 {
                     MoveCellOutOfSight(cell);
                     if (usedCells.Count > 0)
@@ -429,11 +429,11 @@ namespace UIExt
         /// </summary>
         public float GetDragInsideCellOffset(UIDragCell dragCell)
         {
-            Transform temp = dragCell.transform.parent;
+            Transform parent = dragCell.transform.parent;
             dragCell.transform.parent = gameObject.transform;
             NGUITools.MarkParentAsChanged(dragCell.gameObject);
             Vector3 p = dragCell.transform.localPosition;
-            dragCell.transform.parent = temp;
+            dragCell.transform.parent = parent;
             NGUITools.MarkParentAsChanged(dragCell.gameObject);
 
             float offset = 0;
@@ -876,9 +876,9 @@ namespace UIExt
             {
                 // One extra slot for the closing entry added after the loop, which marks the
                 // trailing edge of the last cell.
-                int p = (int)cellsCount + 1;
-                if (cellsPosition.Capacity < p)
-                    cellsPosition.Capacity = p;
+                int capacity = (int)cellsCount + 1;
+                if (cellsPosition.Capacity < capacity)
+                    cellsPosition.Capacity = capacity;
 
                 float pos = 0;
                 for (uint idx = 0; idx < cellsCount; ++idx)
@@ -936,7 +936,7 @@ namespace UIExt
             }
 
             float p = GetOffsetByIndex(idx);
-            float sop = GetScrollviewOffset();
+            float scrollOffset = GetScrollviewOffset();
             float offset;
             float viewSize = 0;
             if(scrollview.movement == UIScrollView.Movement.Horizontal)
@@ -948,11 +948,11 @@ namespace UIExt
                 viewSize = scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2;
             }
             float cellSize = GetCellSize(idx);
-            if(p >= sop && p <= sop + viewSize - cellSize)
+            if(p >= scrollOffset && p <= scrollOffset + viewSize - cellSize)
             {
                 return;
             }
-            if(p < sop)
+            if(p < scrollOffset)
             {
                 offset = p;
             }
@@ -1005,7 +1005,7 @@ namespace UIExt
         /// </summary>
         public virtual void UpdateContentSize()
         {
-            bool doEnable = _enabledDrag;
+            bool wasEnabled = _enabledDrag;
             _enabledDrag = true;
             uint cellsCount = numberCellsInTableview(this);
             if (cellsCount > 0)
@@ -1122,7 +1122,7 @@ namespace UIExt
                 UpdateScrollBarThumb();
             }
 
-            if(doEnable != _enabledDrag)
+            if(wasEnabled != _enabledDrag)
             {
                 for (int i = 0; i < usedCells.Count; ++i)
                 {
@@ -1143,7 +1143,7 @@ namespace UIExt
             // Only one bar is sized. The vertical bar wins when both are set.
             if (scrollview.verticalScrollBar != null && scrollview.verticalScrollBar.thumb)
             {
-                UIWidget th = scrollview.verticalScrollBar.thumb.GetComponent<UIWidget>();
+                UIWidget thumb = scrollview.verticalScrollBar.thumb.GetComponent<UIWidget>();
                 int height = 0;
                 float viewport = scrollview.panel.GetViewSize().y - scrollview.panel.clipSoftness.y * 2;
                 if (scrollview.verticalScrollBar.backgroundWidget != null)
@@ -1174,13 +1174,13 @@ namespace UIExt
                 // The thumb never gets shorter than 40 units, so it stays grabbable on long lists.
                 if (realHeight < 40)
                     realHeight = 40;
-                th.height = realHeight;
+                thumb.height = realHeight;
 
                 scrollview.verticalScrollBar.ForceUpdate();
             }
             else if (scrollview.horizontalScrollBar != null && scrollview.horizontalScrollBar.thumb)
             {
-                UIWidget th = scrollview.horizontalScrollBar.thumb.GetComponent<UIWidget>();
+                UIWidget thumb = scrollview.horizontalScrollBar.thumb.GetComponent<UIWidget>();
                 int width = 0;
                 float viewport = scrollview.panel.GetViewSize().x - scrollview.panel.clipSoftness.x * 2;
                 if (scrollview.horizontalScrollBar.backgroundWidget != null)
@@ -1206,7 +1206,7 @@ namespace UIExt
                 int realWidth = (int)(barSize * proportion);
                 if (realWidth < 40)
                     realWidth = 40;
-                th.width = realWidth;
+                thumb.width = realWidth;
 
                 scrollview.horizontalScrollBar.ForceUpdate();
             }
@@ -1270,8 +1270,8 @@ namespace UIExt
                 float midVal = cellsPosition[mid];
                 // Reading mid+1 stays in range because mid is at most count-1 and the list has
                 // count+1 entries.
-                float midVal2 = cellsPosition[mid + 1];
-                if (offset >= midVal && offset <= midVal2)
+                float nextVal = cellsPosition[mid + 1];
+                if (offset >= midVal && offset <= nextVal)
                     return (uint)mid;
                 if (offset < midVal)
                     high = mid - 1;
@@ -1476,21 +1476,21 @@ namespace UIExt
             if (count == 0)
                 return false;
 
-            float thisOffset = GetScrollviewOffset();
-            float myOffset = GetOffsetByIndex(startIdx);
+            float scrollOffset = GetScrollviewOffset();
+            float cellOffset = GetOffsetByIndex(startIdx);
             if (startIdx == count - 1)
             {
-                SetContainerOffset(myOffset);
+                SetContainerOffset(cellOffset);
                 return true;
             }
 
             float length = GetCellSize(startIdx);
             float halfLength = 0.5f * length;
-            float nextOffset = myOffset + length;
+            float nextOffset = cellOffset + length;
 
             // delta 0 means the view is already aligned; no spring is started and false is
             // returned.
-            float delta = thisOffset - myOffset;
+            float delta = scrollOffset - cellOffset;
             if (delta == 0)
             {
                 return false;
@@ -1498,7 +1498,7 @@ namespace UIExt
             if (delta < halfLength)
             {
                 //move in to current view
-                SetContainerOffset(ClampOffset(myOffset), true);
+                SetContainerOffset(ClampOffset(cellOffset), true);
             }
             else
             {
