@@ -171,10 +171,10 @@ public class UIPageScrollview : MonoBehaviour
 			   	scrollview.panel.cachedGameObject.transform.localPosition = newPost;
 			   	Vector3 deltaPost = newPost - lastPost;
 			
-			   	Vector2 co = scrollview.panel.clipOffset;
-			   	co.x -= deltaPost.x;
-			   	co.y -= deltaPost.y;    
-				scrollview.panel.clipOffset = co;
+			   	Vector2 clipOffset = scrollview.panel.clipOffset;
+			   	clipOffset.x -= deltaPost.x;
+			   	clipOffset.y -= deltaPost.y;    
+				scrollview.panel.clipOffset = clipOffset;
 
 				scrollview.UpdateScrollbars(false);
 			}
