@@ -43,8 +43,7 @@ namespace UIExt
         {
             // For example, start 0 and end 300 at t = 0.5 gives offset 150. UpdateScroll follows
             // each move so the shown cells match it.
-            float offset = _startOffset + _offsetDelta * t;
-            _tableview.SetContainerOffset(offset, false);
+            _tableview.SetContainerOffset(_startOffset + _offsetDelta * t, false);
             _tableview.UpdateScroll();
         }
 
