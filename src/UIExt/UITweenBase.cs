@@ -382,16 +382,16 @@ namespace UIExt
         }
         private float GetSineInTime(float t)
         {
-            return -1f * Mathf.Cos(t * 3.1415927f * 0.5f) + 1f;
+            return -1f * Mathf.Cos(t * Mathf.PI * 0.5f) + 1f;
         }
         private float GetSineOutTime(float t)
         {
-            return Mathf.Sin(t * 3.1415927f * 0.5f);
+            return Mathf.Sin(t * Mathf.PI * 0.5f);
         }
         private float GetSineInOutTime(float t)
         {
             // -0.5 * (cos(pi * t) - 1): runs over 0..1 like SineIn and SineOut.
-            return -0.5f * (Mathf.Cos(3.1415927f * t) - 1f);
+            return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
         }
         private float GetElasticInTime(float t)
         {
@@ -402,7 +402,7 @@ namespace UIExt
             {
                 float num2 = this._elasticPeriod / 4f;
                 t -= 1f;
-                num = -Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * 3.1415927f * 2f / this._elasticPeriod);
+                num = -Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod);
             }
             else
             {
@@ -416,7 +416,7 @@ namespace UIExt
             if (t != 0f && t != 1f)
             {
                 float num2 = this._elasticPeriod / 4f;
-                num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * 3.1415927f * 2f / this._elasticPeriod) + 1f;
+                num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod) + 1f;
             }
             else
             {
@@ -440,11 +440,11 @@ namespace UIExt
                 t -= 1f;
                 if (t < 0f)
                 {
-                    num = -0.5f * Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * 3.1415927f * 2f / this._elasticPeriod);
+                    num = -0.5f * Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod);
                 }
                 else
                 {
-                    num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * 3.1415927f * 2f / this._elasticPeriod) * 0.5f + 1f;
+                    num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod) * 0.5f + 1f;
                 }
             }
             else
