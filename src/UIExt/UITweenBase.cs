@@ -180,14 +180,14 @@ namespace UIExt
             {
                 return;
             }
-            float num = Time.deltaTime;
+            float delta = Time.deltaTime;
             // Delta time is capped at 1/30 s, so after a hitch the tween slows instead of jumping.
             // A 1 s duration therefore takes at least 30 frames.
-            if (num > 0.03333f)
+            if (delta > 0.03333f)
             {
-                num = 0.03333f;
+                delta = 0.03333f;
             }
-            this._elapsed += num;
+            this._elapsed += delta;
             // t is clamped to 0..1, and the 0.001 floor avoids division by zero. A duration of 0
             // gives t = 1 on the first frame.
             float t = Mathf.Max(0f, Mathf.Min(1f, this._elapsed / Mathf.Max(this._duration, 0.001f)));
@@ -350,12 +350,12 @@ namespace UIExt
         }
         private float GetEaseInOutTime(float t)
         {
-            float num = t * 2f;
-            if (num < 1f)
+            float doubled = t * 2f;
+            if (doubled < 1f)
             {
-                return 0.5f * Mathf.Pow(num, this._easeRate);
+                return 0.5f * Mathf.Pow(doubled, this._easeRate);
             }
-            return 1f - 0.5f * Mathf.Pow(2f - num, this._easeRate);
+            return 1f - 0.5f * Mathf.Pow(2f - doubled, this._easeRate);
         }
         private float GetExponentialInTime(float t)
         {
@@ -395,38 +395,38 @@ namespace UIExt
         }
         private float GetElasticInTime(float t)
         {
-            float num = 0f;
+            float result = 0f;
             // The endpoints are passed through so that t = 0 and t = 1 stay exact despite the
             // oscillating term.
             if (t != 0f && t != 1f)
             {
-                float num2 = this._elasticPeriod / 4f;
+                float shift = this._elasticPeriod / 4f;
                 t -= 1f;
-                num = -Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod);
+                result = -Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - shift) * Mathf.PI * 2f / this._elasticPeriod);
             }
             else
             {
-                num = t;
+                result = t;
             }
-            return num;
+            return result;
         }
         private float GetElasticOutTime(float t)
         {
-            float num = 0f;
+            float result = 0f;
             if (t != 0f && t != 1f)
             {
-                float num2 = this._elasticPeriod / 4f;
-                num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod) + 1f;
+                float shift = this._elasticPeriod / 4f;
+                result = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - shift) * Mathf.PI * 2f / this._elasticPeriod) + 1f;
             }
             else
             {
-                num = t;
+                result = t;
             }
-            return num;
+            return result;
         }
         private float GetElasticInOutTime(float t)
         {
-            float num = 0f;
+            float result = 0f;
             if (t != 0f && t != 1f)
             {
                 t *= 2f;
@@ -436,22 +436,22 @@ namespace UIExt
                 {
                     this._elasticPeriod = 0.45000002f;
                 }
-                float num2 = this._elasticPeriod / 4f;
+                float shift = this._elasticPeriod / 4f;
                 t -= 1f;
                 if (t < 0f)
                 {
-                    num = -0.5f * Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod);
+                    result = -0.5f * Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - shift) * Mathf.PI * 2f / this._elasticPeriod);
                 }
                 else
                 {
-                    num = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - num2) * Mathf.PI * 2f / this._elasticPeriod) * 0.5f + 1f;
+                    result = Mathf.Pow(2f, -10f * t) * Mathf.Sin((t - shift) * Mathf.PI * 2f / this._elasticPeriod) * 0.5f + 1f;
                 }
             }
             else
             {
-                num = t;
+                result = t;
             }
-            return num;
+            return result;
         }
         private float GetBounceInTime(float t)
         {
@@ -463,42 +463,42 @@ namespace UIExt
         }
         private float GetBounceInOutTime(float t)
         {
-            float num = 0f;
+            float result = 0f;
             if (t < 0.5f)
             {
                 t *= 2f;
-                num = (1f - this.BounceTime(1f - t)) * 0.5f;
+                result = (1f - this.BounceTime(1f - t)) * 0.5f;
             }
             else
             {
-                num = this.BounceTime(t * 2f - 1f) * 0.5f + 0.5f;
+                result = this.BounceTime(t * 2f - 1f) * 0.5f + 0.5f;
             }
-            return num;
+            return result;
         }
         private float GetBackInTime(float t)
         {
             // An overshoot of 1.70158 makes the curve dip below 0 before rising. For example, at t
             // = 0.5 it gives about -0.088.
-            float num = 1.70158f;
-            return t * t * ((num + 1f) * t - num);
+            float overshoot = 1.70158f;
+            return t * t * ((overshoot + 1f) * t - overshoot);
         }
         private float GetBackOutTime(float t)
         {
-            float num = 1.70158f;
+            float overshoot = 1.70158f;
             t -= 1f;
-            return t * t * ((num + 1f) * t + num) + 1f;
+            return t * t * ((overshoot + 1f) * t + overshoot) + 1f;
         }
         private float GetBackInOutTime(float t)
         {
             // 2.5949094 is 1.70158 * 1.525, the larger overshoot used for the in-out back curve.
-            float num = 2.5949094f;
+            float overshoot = 2.5949094f;
             t *= 2f;
             if (t < 1f)
             {
-                return t * t * ((num + 1f) * t - num) / 2f;
+                return t * t * ((overshoot + 1f) * t - overshoot) / 2f;
             }
             t -= 2f;
-            return t * t * ((num + 1f) * t + num) / 2f + 1f;
+            return t * t * ((overshoot + 1f) * t + overshoot) / 2f + 1f;
         }
     }
 }
