@@ -123,7 +123,7 @@ namespace UIExt
             float x = CalSpeedX(u);
             float y = CalSpeedY(u);
             float z = CalSpeedZ(u);
-            return (float)Mathf.Sqrt(x * x + y * y + z * z);
+            return Mathf.Sqrt(x * x + y * y + z * z);
         }
 
         /// <summary>
@@ -143,8 +143,7 @@ namespace UIExt
             {
                 // Quadratic derivative: 2(P1 - P0) + 2u(P0 - 2P1 + P2).
                 float m = 2 * (_controlPoints[0].x - _postionStart.x);
-                float n = u;
-                m = m + n * 2 * (_postionStart.x + _postionEnd.x - 2 * _controlPoints[0].x);
+                m = m + u * 2 * (_postionStart.x + _postionEnd.x - 2 * _controlPoints[0].x);
                 return m;
             }
             else
@@ -174,8 +173,7 @@ namespace UIExt
             if (count == 1)
             {
                 float m = 2 * (_controlPoints[0].y - _postionStart.y);
-                float n = u;
-                m = m + n * 2 * (_postionStart.y + _postionEnd.y - 2 * _controlPoints[0].y);
+                m = m + u * 2 * (_postionStart.y + _postionEnd.y - 2 * _controlPoints[0].y);
                 return m;
             }
             else
@@ -204,8 +202,7 @@ namespace UIExt
             if (count == 1)
             {
                 float m = 2 * (_controlPoints[0].z - _postionStart.z);
-                float n = u;
-                m = m + n * 2 * (_postionStart.z + _postionEnd.z - 2 * _controlPoints[0].z);
+                m = m + u * 2 * (_postionStart.z + _postionEnd.z - 2 * _controlPoints[0].z);
                 return m;
             }
             else
