@@ -43,9 +43,9 @@ namespace UIExt
         {
             // Only the change in t since the last step advances the angle, in degrees. speed is
             // degrees per second of unscaled duration, so easing changes the angular speed.
-            var tmpT = ((t - this._saveT)*this._duration);
+            var delta = ((t - this._saveT)*this._duration);
             this._saveT = t;
-            this._angle += this.speed*tmpT;
+            this._angle += this.speed*delta;
             UpdatePosition();
         }
 

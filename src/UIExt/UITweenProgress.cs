@@ -37,22 +37,22 @@ namespace UIExt
 
         public override void Step(float t)
         {
-            float tmpT = from + (to - from)*t;
-            int k = (int) tmpT;
+            float progress = from + (to - from)*t;
+            int laps = (int) progress;
 
             // Only the fractional part is kept, so exact integers such as 1.0 stay at 1 and do not
             // wrap to 0. For example, 2.3 shows as 0.3.
-            if (tmpT > k)
+            if (progress > laps)
             {
-                tmpT -= k;
+                progress -= laps;
             }
 
             // minProgress is a floor on the shown fill after wrapping.
-            if (tmpT < minProgress)
+            if (progress < minProgress)
             {
-                tmpT = minProgress;
+                progress = minProgress;
             }
-            this._progressBar.value = tmpT;
+            this._progressBar.value = progress;
         }
     }
 }
