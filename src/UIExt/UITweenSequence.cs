@@ -81,8 +81,7 @@ namespace UIExt
             }
             // _tweens must not be null here or in Update. The sequence is done once the index
             // passes the last child.
-            int cnt = this._tweens.Length;
-            if (this._currIndex >= cnt)
+            if (this._currIndex >= this._tweens.Length)
             {
                 return true;
             }
@@ -125,10 +124,10 @@ namespace UIExt
                     {
                         // A nested sequence gets an extra Update from here, so it advances twice
                         // in a frame while enabled.
-                        UITweenSequence tmp = this._tweens[this._currIndex] as UITweenSequence;
-                        if (tmp != null)
+                        UITweenSequence nested = this._tweens[this._currIndex] as UITweenSequence;
+                        if (nested != null)
                         {
-                            tmp.Update();
+                            nested.Update();
                         }
                     }
                 }
