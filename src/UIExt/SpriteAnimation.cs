@@ -19,21 +19,21 @@ namespace UIExt
             // = 0.8 seconds. Keys at or beyond FrameCount are still counted here.
             get
             {
-                int num = this.FrameCount;
+                int defaultFrames = this.FrameCount;
                 if (this._frameTimes == null)
                 {
-                    return 1f / this._rate * (float)num;
+                    return 1f / this._rate * defaultFrames;
                 }
-                float num2 = 0f;
+                float customTime = 0f;
                 foreach (float current in this._frameTimes.Values)
                 {
-                    num2 += current;
+                    customTime += current;
                     // Each custom entry takes one frame out of the default-rate count, so the
                     // count drops by one for every key, even a key that is not a real frame index.
-                    num--;
+                    defaultFrames--;
                 }
 
-                return 1f / this._rate * (float)num + num2;
+                return 1f / this._rate * defaultFrames + customTime;
             }
         }
 
@@ -164,10 +164,10 @@ namespace UIExt
                 List<UISpriteData> spriteList = this._sprite.atlas.spriteList;
                 for (int i = 0; i < spriteList.Count; i++)
                 {
-                    UISpriteData uISpriteData = spriteList[i];
-                    if (string.IsNullOrEmpty(this._prefix) || uISpriteData.name.StartsWith(this._prefix))
+                    UISpriteData spriteData = spriteList[i];
+                    if (string.IsNullOrEmpty(this._prefix) || spriteData.name.StartsWith(this._prefix))
                     {
-                        this._spriteNames.Add(uISpriteData.name);
+                        this._spriteNames.Add(spriteData.name);
                     }
                 }
                 // Frame order is the ordinal sort of the sprite names, so names need zero-padded
@@ -210,13 +210,13 @@ namespace UIExt
             // the animation never advances.
             if (this._frameTimes == null)
             {
-                return 1f / (float)this._rate;
+                return 1f / this._rate;
             }
             if (this._frameTimes.ContainsKey(frame))
             {
                 return this._frameTimes[frame];
             }
-            return 1f / (float)this._rate;
+            return 1f / this._rate;
         }
 
         /// <summary>
