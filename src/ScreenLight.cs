@@ -18,15 +18,14 @@ public class ScreenLight : MonoBehaviour
 
 	public void Play()
 	{
-		TweenAlpha component = Light_1.GetComponent<TweenAlpha>();
-		TweenAlpha component2 = Light_2.GetComponent<TweenAlpha>();
-		TweenAlpha component3 = Light_3.GetComponent<TweenAlpha>();
-        component.enabled = true;
-        component2.enabled = true;
-        component3.enabled = true;
+		TweenAlpha tween1 = Light_1.GetComponent<TweenAlpha>();
+		TweenAlpha tween2 = Light_2.GetComponent<TweenAlpha>();
+		TweenAlpha tween3 = Light_3.GetComponent<TweenAlpha>();
+        tween1.enabled = true;
+        tween2.enabled = true;
+        tween3.enabled = true;
 		// Looked up by name on every call, so the root object must be named exactly "UI Root".
-		GameObject gameObject = GameObject.Find("UI Root");
-		Light_1.SetAnchor(gameObject, 0, 0, 0, 0);
+		Light_1.SetAnchor(GameObject.Find("UI Root"), 0, 0, 0, 0);
 	}
 
 	/// <summary>
@@ -34,12 +33,12 @@ public class ScreenLight : MonoBehaviour
 	/// </summary>
 	public void Stop()
 	{
-        TweenAlpha component = Light_1.GetComponent<TweenAlpha>();
-		TweenAlpha component2 = Light_2.GetComponent<TweenAlpha>();
-		TweenAlpha component3 = Light_3.GetComponent<TweenAlpha>();
-		component.enabled = false;
-		component2.enabled = false;
-		component3.enabled = false;
+        TweenAlpha tween1 = Light_1.GetComponent<TweenAlpha>();
+		TweenAlpha tween2 = Light_2.GetComponent<TweenAlpha>();
+		TweenAlpha tween3 = Light_3.GetComponent<TweenAlpha>();
+		tween1.enabled = false;
+		tween2.enabled = false;
+		tween3.enabled = false;
 	}
 
 	void Update()
