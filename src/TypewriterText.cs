@@ -51,10 +51,10 @@ public class TypewriterText : MonoBehaviour
                 // the '['.
                 if (this.full_text.Substring(this.index - 1, 1) == "[")
 				{
-                    int num = this.full_text.Substring(this.index, this.full_text.Length - this.index).IndexOf("[-]");
-					if (num >= 0)
+                    int closeTagOffset = this.full_text.Substring(this.index, this.full_text.Length - this.index).IndexOf("[-]");
+					if (closeTagOffset >= 0)
 					{
-						this.index += num + 3;
+						this.index += closeTagOffset + 3;
 					}
 				}
 				this.time = 0f;
