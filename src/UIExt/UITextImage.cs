@@ -106,8 +106,7 @@ public class UITextImage : MonoBehaviour
 	
 	public void SetNum(int num)
 	{
-		string val = num.ToString();
-		SetText(val);
+		SetText(num.ToString());
 	}
 	
 	protected void UpdateContent()
@@ -177,12 +176,12 @@ public class UITextImage : MonoBehaviour
 		return resultSp;
 	}
 	
-	private void UpdateSprite(UISprite sp, char text)
+	private void UpdateSprite(UISprite sp, char ch)
 	{
 		sp.atlas = _atlas;
 		// Each character picks a sprite named prefix plus that character; with prefix "num_", the
 		// text "12" uses "num_1" and "num_2".
-		sp.spriteName = _prefix + text;
+		sp.spriteName = _prefix + ch;
 		sp.color = _color;
 		sp.MakePixelPerfect();
 	}
