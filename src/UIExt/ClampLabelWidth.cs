@@ -45,9 +45,8 @@ namespace UIExt{
 			{
 				if(clampWidth>0)
 				{
-					int width = _label.width;
 					// One line is assumed to be no taller than fontSize plus spacingY.
-					if(width <= clampWidth && _label.height<=_label.fontSize + _label.spacingY)
+					if(_label.width <= clampWidth && _label.height<=_label.fontSize + _label.spacingY)
 					{
 						if(_label.overflowMethod!=UILabel.Overflow.ResizeFreely)
 						{

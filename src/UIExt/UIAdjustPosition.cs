@@ -144,8 +144,7 @@ public class UIAdjustPosition : MonoBehaviour
 	public void AdjustScreenPosition()
 	{
 		Vector2 pos = NGUIHelper.GetTouchPosition();
-		Vector3 pos3 = new Vector3(pos.x,pos.y);
-		AdjustScreenPosition(pos3);
+		AdjustScreenPosition(new Vector3(pos.x,pos.y));
 	}
 
 	/// <summary>
