@@ -58,7 +58,7 @@ namespace UIExt
 						{
 							Vector4 border = component.border;
 							// By default the padding is the sprite's top plus bottom border, and
-							// it is added twice on line 947.
+							// it is added twice.
 							this.modifyHeight = Mathf.RoundToInt(border.y + border.w);
 						}
 					}
@@ -101,34 +101,34 @@ namespace UIExt
 			}
 			else if (!(this._widget == null))
 			{
-				int num = 0;
+				int childHeight = 0;
 				if (this.childLabel == null)
 				{
-					num = this.child.height;
+					childHeight = this.child.height;
 				}
 				else
 				{
 				    // Labels use printedSize because the widget height can differ from the
 				    // rendered text height.
-				    num = Mathf.RoundToInt(this.childLabel.printedSize.y);
+				    childHeight = Mathf.RoundToInt(this.childLabel.printedSize.y);
 				}
-				if (num != this._lastHeight)
+				if (childHeight != this._lastHeight)
 				{
 					if (this.specifyHeight == -1)
 					{
-						if (num > this._initHeight || this.adapterOnLessHeight)
+						if (childHeight > this._initHeight || this.adapterOnLessHeight)
 						{
 							// Shifts objects by the change since the last height, not from their
 							// start. The first call compares against the initial height.
-							int num2 = num - (this._lastHeight == 0 ? this._initHeight : this._lastHeight);
-							this._widget.height = num + this.modifyHeight * 2;
+							int delta = childHeight - (this._lastHeight == 0 ? this._initHeight : this._lastHeight);
+							this._widget.height = childHeight + this.modifyHeight * 2;
 							// The factor scales only the object shift, not the widget height. For
 							// example, 40 px at factor 0.5 moves objects by 20.
-							num2 = (int)((float)num2 * this.effectFactor);
+							delta = (int)(delta * this.effectFactor);
 							for (int i = 0; i < this.effectObject.Count; i++)
 							{
 								Vector3 localPosition = this.effectObject[i].localPosition;
-								localPosition.y += (float)num2;
+								localPosition.y += delta;
 								this.effectObject[i].localPosition = localPosition;
 							}
 						}
@@ -137,29 +137,29 @@ namespace UIExt
 							this._widget.height = this._initHeight;
 							for (int j = 0; j < this.effectObject.Count; j++)
 							{
-								Vector3 localPosition2 = this.effectObject[j].localPosition;
+								Vector3 localPosition = this.effectObject[j].localPosition;
 								// Restores the positions saved in Start. _effectObjPos exists only
 								// if the list had items at Start.
-								localPosition2.y = (float)this._effectObjPos[j].y;
-								this.effectObject[j].localPosition = localPosition2;
+								localPosition.y = this._effectObjPos[j].y;
+								this.effectObject[j].localPosition = localPosition;
 							}
 						}
-						this._lastHeight = num;
+						this._lastHeight = childHeight;
 					}
 					else
 					{
-						if (num > this.specifyHeight)
+						if (childHeight > this.specifyHeight)
 						{
-							int num3 = num - this.specifyHeight;
-							// Unlike line 947, the modify height is not added here.
-							this._widget.height = this._initHeight + num3;
-							num3 = (int)((float)num3 * this.effectFactor);
+							int overflow = childHeight - this.specifyHeight;
+							// Unlike the branch above, the modify height is not added here.
+							this._widget.height = this._initHeight + overflow;
+							overflow = (int)(overflow * this.effectFactor);
 							for (int k = 0; k < this.effectObject.Count; k++)
 							{
-								Vector3 localPosition3 = this.effectObject[k].localPosition;
-								localPosition3.y = (float)this._effectObjPos[k].y;
-								localPosition3.y += (float)num3;
-								this.effectObject[k].localPosition = localPosition3;
+								Vector3 localPosition = this.effectObject[k].localPosition;
+								localPosition.y = this._effectObjPos[k].y;
+								localPosition.y += overflow;
+								this.effectObject[k].localPosition = localPosition;
 							}
 						}
 						else
@@ -167,12 +167,12 @@ namespace UIExt
 							this._widget.height = this._initHeight;
 							for (int l = 0; l < this.effectObject.Count; l++)
 							{
-								Vector3 localPosition4 = this.effectObject[l].localPosition;
-								localPosition4.y = (float)this._effectObjPos[l].y;
-								this.effectObject[l].localPosition = localPosition4;
+								Vector3 localPosition = this.effectObject[l].localPosition;
+								localPosition.y = this._effectObjPos[l].y;
+								this.effectObject[l].localPosition = localPosition;
 							}
 						}
-						this._lastHeight = num;
+						this._lastHeight = childHeight;
 					}
 					// Tells NGUI to rebuild the geometry after the height change.
 					this._widget.MarkAsChanged();
