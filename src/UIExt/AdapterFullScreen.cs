@@ -10,11 +10,11 @@ namespace UIExt
 	{
 		private void Start()
 		{
-			UIWidget component = base.GetComponent<UIWidget>();
-			if (component != null)
+			UIWidget widget = base.GetComponent<UIWidget>();
+			if (widget != null)
 			{
-				component.width = AdapterInfo._realScreenWidth;
-				component.height = AdapterInfo._realScreenHeight;
+				widget.width = AdapterInfo._realScreenWidth;
+				widget.height = AdapterInfo._realScreenHeight;
 			}
 		}
 	}

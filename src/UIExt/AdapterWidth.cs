@@ -8,12 +8,12 @@ namespace UIExt
 
 		private void Start()
 		{
-			UIWidget component = base.GetComponent<UIWidget>();
-			if (component != null)
+			UIWidget widget = base.GetComponent<UIWidget>();
+			if (widget != null)
 			{
 				// The addition is scaled by the width factor before being added. For example, an
 				// addition of 100 at scale 1.5 adds 150.
-				component.width = AdapterInfo._realScreenWidth + (int)((float)this.addition * AdapterInfo._scaleWidth);
+				widget.width = AdapterInfo._realScreenWidth + (int)(this.addition * AdapterInfo._scaleWidth);
 			}
 		}
 	}

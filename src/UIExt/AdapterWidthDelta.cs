@@ -20,8 +20,7 @@ namespace UIExt
 			{
 				this._widget = base.GetComponent<UIWidget>();
 			}
-			int width = this._widget.width;
-			if (width != this._lastWidth)
+			if (this._widget.width != this._lastWidth)
 			{
 				// The stored value is the new width, so the next frame sees them equal and does
 				// not widen again. Any outside change to the width gets widened again by the same
@@ -46,8 +45,7 @@ namespace UIExt
 		{
 			if (this._widget != null)
 			{
-				int width = this._widget.width;
-				if (width != this._lastWidth)
+				if (this._widget.width != this._lastWidth)
 				{
 					this._lastWidth = this._widget.width + AdapterInfo._realScreenWidth - AdapterInfo._manualWidth;
 					this._widget.width = this._lastWidth;

@@ -21,7 +21,7 @@ namespace UIExt
 			int width = this._widget.width;
 			if (width != this._lastWidth)
 			{
-				this._lastWidth = (int)((float)width * AdapterInfo._scaleWidth);
+				this._lastWidth = (int)(width * AdapterInfo._scaleWidth);
 				this._widget.width = this._lastWidth;
 			}
 		}
@@ -39,7 +39,7 @@ namespace UIExt
 			int width = this._widget.width;
 			if (width != this._lastWidth)
 			{
-				this._lastWidth = (int)((float)width * AdapterInfo._scaleWidth);
+				this._lastWidth = (int)(width * AdapterInfo._scaleWidth);
 				this._widget.width = this._lastWidth;
 			}
 		}
@@ -51,7 +51,7 @@ namespace UIExt
 			int width = this._widget.width;
 			if (width != this._lastWidth)
 			{
-				this._lastWidth = (int)((float)width * AdapterInfo._scaleWidth);
+				this._lastWidth = (int)(width * AdapterInfo._scaleWidth);
 				this._widget.width = this._lastWidth;                
 			}
 		}
