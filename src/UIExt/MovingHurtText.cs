@@ -64,12 +64,12 @@ namespace UIExt
                 {
                     // Estimated width is character count times the first Container child's sprite
                     // width. For example, 4 characters at 30 px each give 120.
-                    int num = textImg._text.Length;
-                    GameObject temp = Container.transform.GetChild(0).gameObject;
-                    if(temp != null)
+                    int charCount = textImg._text.Length;
+                    GameObject firstChild = Container.transform.GetChild(0).gameObject;
+                    if(firstChild != null)
                     {
-                        UISprite sprite = temp.GetComponent<UISprite>();
-                        this.textWidth = num * sprite.width;
+                        UISprite sprite = firstChild.GetComponent<UISprite>();
+                        this.textWidth = charCount * sprite.width;
                     }
                 }
             }
@@ -126,10 +126,9 @@ namespace UIExt
                         }
                         this.Container.transform.localScale = localScale;
 
-                        Vector3 temp = this.Container.transform.localScale;
                         // Without shake it shrinks from 0.8 to 0.5 before moving. That takes
                         // roughly 0.3/(40*0.12), about 0.06 s.
-                        if (temp.x <= 0.5f)
+                        if (this.Container.transform.localScale.x <= 0.5f)
                         {
                             this.status = MovingHurtStatus.Moving;
                             this.time = 0;
@@ -140,10 +139,9 @@ namespace UIExt
 
                     if (shake == true)
                     {
-                        Vector3 temp = this.Container.transform.localScale;
                         // Shrinks back until x drops below 0.5, so the last step can undershoot
                         // slightly.
-                        if (temp.x >= 0.5f)
+                        if (this.Container.transform.localScale.x >= 0.5f)
                         {
                             this.Container.transform.localScale -= new Vector3(60f * Time.smoothDeltaTime * FadeInScalePace, 60f * Time.smoothDeltaTime * FadeInScalePace, 0f);
                         }

@@ -74,9 +74,7 @@ namespace UIExt
 				this.Container.transform.localScale = localScale;
 				this.Container.transform.localPosition -= new Vector3(0f, 40f * Time.smoothDeltaTime * this.MovingYPace, 0f);
 
-				Vector3 temp = this.Container.transform.localScale;
-
-				if(temp.x <= 0.4f)
+				if(this.Container.transform.localScale.x <= 0.4f)
 				{
 					this.status = MovingHurtStatus.Moving;
 				}
