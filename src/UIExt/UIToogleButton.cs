@@ -29,9 +29,7 @@ public class UIToogleButton : UIExtButton {
 	/// </summary>
 	public override void SetState (UIButtonColor.State state, bool immediate)
 	{
-		UIButtonColor.State cur_state = state;
-		
-		switch (cur_state)	
+		switch (state)	
 		{
 		case UIButtonColor.State.Pressed:
 			if(toggleSprite!=string.Empty)
