@@ -20,11 +20,11 @@ public class WxNetState {
         {
             // The old value is kept so the callback receives the previous and the new reachability
             // in that order.
-            var tmp = networkReachability;
+            var before = networkReachability;
             networkReachability = Application.internetReachability; 
             if (onNetStateChange != null)
             {
-                onNetStateChange(tmp, networkReachability);
+                onNetStateChange(before, networkReachability);
             }
         }
     }
