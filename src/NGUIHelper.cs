@@ -67,13 +67,13 @@ public class NGUIHelper
     /// <returns></returns>
     public static Vector3 GetCenter(Transform tf, Vector3 positionOffset)
     {
-        UIWidget uiTmp = tf.GetComponent<UIWidget>();
-        if (uiTmp != null)
+        UIWidget widget = tf.GetComponent<UIWidget>();
+        if (widget != null)
         {
-            Vector2 widgetOffsetToCenter = uiTmp.pivotOffset;
+            Vector2 widgetOffsetToCenter = widget.pivotOffset;
             Vector2 maximumOffset = new Vector2(0.5f, 0.5f);
             widgetOffsetToCenter = maximumOffset - widgetOffsetToCenter;
-            return GetPosition(tf, new Vector3(uiTmp.width * widgetOffsetToCenter.x, uiTmp.height * widgetOffsetToCenter.y) + positionOffset);
+            return GetPosition(tf, new Vector3(widget.width * widgetOffsetToCenter.x, widget.height * widgetOffsetToCenter.y) + positionOffset);
         }
         else
         {
@@ -107,8 +107,7 @@ public class NGUIHelper
     {
         Vector3 ScreenPos = Camera.main.WorldToScreenPoint(tf.position);
         ScreenPos.z = 0;
-        Vector3 NguiPos = uiCamera.camera.ScreenToWorldPoint(ScreenPos);
-        return NguiPos;
+        return uiCamera.camera.ScreenToWorldPoint(ScreenPos);
     }
 
     /// <summary>
@@ -129,8 +128,7 @@ public class NGUIHelper
         }
         Vector3 ScreenPos = gameCamera.WorldToScreenPoint(pos);
         ScreenPos.z = 0;
-        Vector3 NguiPos = nguiCamera.camera.ScreenToWorldPoint(ScreenPos);
-        return NguiPos;
+        return nguiCamera.camera.ScreenToWorldPoint(ScreenPos);
     }
     
 }
