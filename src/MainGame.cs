@@ -60,7 +60,7 @@ public class MainGame : MonoBehaviour
         LOCAL_RES_PATH = UnityEngine.Application.persistentDataPath + "//";
         PathURL = "jar:file://" + UnityEngine.Application.dataPath + "!/assets/"; 
 
-        UnityEngine.Screen.sleepTimeout = -1;
+        UnityEngine.Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     /// <summary>
@@ -97,8 +97,7 @@ public class MainGame : MonoBehaviour
     private void LoadGameDllFinish(string name, AssetBundle bundle)
     {
         TextAsset item = (TextAsset)bundle.Load("WuXiaGame.dll", typeof(TextAsset));
-        byte[] buf = item.bytes;
-        Assembly ass = Assembly.Load(buf);
+        Assembly ass = Assembly.Load(item.bytes);
         if (ass != null)
         {
             Type t = ass.GetType("WuXiaGame");
@@ -123,8 +122,7 @@ public class MainGame : MonoBehaviour
     private void LoadGameUpdateDllFinish(string name, AssetBundle bundle)
     {
         TextAsset item = (TextAsset)bundle.Load("GameUpdate.dll", typeof(TextAsset));
-        byte[] buf = item.bytes;
-        Assembly ass = Assembly.Load(buf);
+        Assembly ass = Assembly.Load(item.bytes);
         if (ass != null)
         {
             Type t = ass.GetType("UpdateCheckModule");
