@@ -35,10 +35,9 @@ namespace UIExt
             // Zero duration makes colour changes instant.
             duration = 0f;
 
-            BoxCollider cl = GetComponent<BoxCollider>();
             // A BoxCollider is required. Its size here is the unscaled baseline that the other
             // states restore.
-            boxSize = cl.size;
+            boxSize = GetComponent<BoxCollider>().size;
             panelChild = GetComponentInChildren<UIPanel>();
             if(_label == null)
             {
@@ -87,8 +86,7 @@ namespace UIExt
         public virtual void  SetNoramlSprite()
         {
             transform.localScale = new Vector3(1, 1, 1);      
-            BoxCollider cl = GetComponent<BoxCollider>();
-            cl.size = boxSize;
+            GetComponent<BoxCollider>().size = boxSize;
            
             if (panelChild != null)
             {
@@ -123,9 +121,8 @@ namespace UIExt
         public virtual void SetPressedSprite()
         {
             transform.localScale = new Vector3(0.9f, 0.9f, 1f);
-            BoxCollider cl = GetComponent<BoxCollider>();
             // 0.9 × 10/9 = 1, so the hit area keeps its size while the button looks smaller.
-            cl.size = boxSize * 10 / 9;
+            GetComponent<BoxCollider>().size = boxSize * 10 / 9;
             if (panelChild != null)
             {
                 // Net scale: the panel gets 0.9 × 1/0.9 = 1, and its children get 0.81 overall.
@@ -169,8 +166,7 @@ namespace UIExt
 
             // Disable can follow a press, so scale and collider size are restored here too.
             transform.localScale = new Vector3(1, 1, 1);
-            BoxCollider cl = GetComponent<BoxCollider>();
-            cl.size = boxSize;
+            GetComponent<BoxCollider>().size = boxSize;
 
             if (panelChild != null)
             {
