@@ -53,10 +53,10 @@ namespace UIExt
 					this._initHeight = this._widget.height;
 					if (this.modifyHeight == 0)
 					{
-						UISprite component = base.GetComponent<UISprite>();
-						if (component != null)
+						UISprite sprite = base.GetComponent<UISprite>();
+						if (sprite != null)
 						{
-							Vector4 border = component.border;
+							Vector4 border = sprite.border;
 							// By default the padding is the sprite's top plus bottom border, and
 							// it is added twice.
 							this.modifyHeight = Mathf.RoundToInt(border.y + border.w);
